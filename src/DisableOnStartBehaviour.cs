@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DisableOnStartBehaviour : MonoBehaviour
+{
+	public void Awake()
+	{
+		// Awake runs only once, so a later SetActive(true) keeps it shown.
+		base.gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,7 @@
+public class EnemyKilledEvent : EventBase<BaseMinionBehaviour>
+{
+}
+
+public class EnemyEscapedEvent : EventBase<BaseMinionBehaviour>
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RandomSpawnerEntry
+{
+  public GameObject _enemy;
+  public float _percentage;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
+public class WalkToNearestCheckpointState : WalkToTargetState {
+
+	public override void StartState ()
+	{
+		base.StartState ();
+
+
+			
+	}
+}

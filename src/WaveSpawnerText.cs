@@ -1,0 +1,66 @@
+using UnityEngine;
+using System;
+using System.Globalization;
+
+/// <summary>
+/// Spawns enemies at times read from a text asset, one "seconds:index" pair per line, in file
+/// order.
+/// </summary>
+[System.Serializable]
+public class WaveSpawnerText : BaseWaveSpawner
+{
+    public GameObject[] _enemies;
+    public TextAsset _text;
+    private float[] _spawnTimes;
+    private int[] _enemyIndex;
+    private float _timer;
+    private int _lastSpawnIndex = 0;
+
+    public override void UpdateSpawner(float seconds, GameManager manager)
+    {
+        if (_spawnTimes == null)
+        {
+            // Lines are split on the platform newline, so a file using other line endings may not
+            // split.
+            var strings = _text.text.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            _spawnTimes = new float[strings.Length];
+            _enemyIndex = new int[strings.Length];
+            for (int i = 0; i < strings.Length; i++)
+            {
+                var c = strings[i];
+                var s = c.Split(new char[] { ':' });
+                // Invariant culture, so the decimal point is always '.' regardless of device
+                // locale.
+                _spawnTimes[i] = float.Parse(s[0], CultureInfo.InvariantCulture);
+                _enemyIndex[i] = int.Parse(s[1], CultureInfo.InvariantCulture);
+            }
+        }
+
+        if (_lastSpawnIndex == _spawnTimes.Length)
+            return;
+
+        _timer += Time.deltaTime;
+        // Times must be ascending; a later line with an earlier time waits until the lines before
+        // it have spawned. Several spawns can happen in one frame.
+        while (_lastSpawnIndex < _spawnTimes.Length && _spawnTimes[_lastSpawnIndex] < _timer)
+        {
+            Vector3 spawningPos;
+            Quaternion rot;
+            manager.GetNextEnemyPosition(out spawningPos, out rot);
+            var enemy = manager.SpawnEnemy(_enemies[_enemyIndex[_lastSpawnIndex]], spawningPos, rot);
+            _lastSpawnIndex++;
+        }
+    }
+
+    public override void Reset()
+    {
+        _timer = 0;
+        _lastSpawnIndex = 0;
+    }
+
+    public override int GetTotalEnemyCount()
+    {
+        // Valid only after the first update has parsed the text; before that _spawnTimes is null.
+        return _spawnTimes.Length;
+    }
+}
