@@ -17,15 +17,15 @@ public class AnimationTest : MonoBehaviour
         {
             count--;
 
-            // The first ten clicks bring count down to 0 and play HURT; the eleventh and every
-            // later click play DIE.
+            // The first ten clicks bring count down to 0 and play "hit"; the eleventh and every
+            // later click play "dead".
             if (count < 0)
             {
-                BroadcastMessage("PlayAnimation", AnimationBehaviour.State.DIE);
+                BroadcastMessage("PlayAnimation", "dead");
             }
             else
             {
-                BroadcastMessage("PlayAnimation", AnimationBehaviour.State.HURT);
+                BroadcastMessage("PlayAnimation", "hit");
             }
         }
 	}

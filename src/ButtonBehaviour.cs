@@ -39,7 +39,7 @@ public class ButtonBehaviour : MonoBehaviour {
 		}
 	}
 	
-	private void OnEnabled() {
+	private void OnEnable() {
 		Debug.Log("Button Enable");
 		_mouseOver = false;
 		if(_inactive) {

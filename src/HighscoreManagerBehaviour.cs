@@ -206,6 +206,11 @@ public class HighscoreManagerBehaviour : MonoBehaviour {
 		PlayerPrefs.SetString(_highscoreKey, json);
 	}
 
+	public int GetHighscore() {
+		List<HighscoreEntry> localEntry = _settings[(int)HighscoreType.LOCAL].Entries;
+		return localEntry.Any() ? localEntry.Max(x => x.Score) : 0;
+	}
+
 	public bool GetScore(HighscoreType type, out HighscoreSetting setting, out HighscoreEntry myNewScore) {
 		myNewScore = _newScore;
 		setting = _settings[(int)type];

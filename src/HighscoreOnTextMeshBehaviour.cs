@@ -1,10 +1,10 @@
 using UnityEngine;
 
 public class HighscoreOnTextMeshBehaviour : MonoBehaviour {
-	private HighscoreManager _highscoreManager;
+	private HighscoreManagerBehaviour _highscoreManager;
 	private TextMesh _scoreMesh;
 	public void Awake() {
-		_highscoreManager = GetComponent<HighscoreManager>();
+		_highscoreManager = GetComponent<HighscoreManagerBehaviour>();
 		_scoreMesh = GetComponent<TextMesh>();
 	}
 	

@@ -9,7 +9,7 @@ public class MinionWalkShootBehaviour : StateBasedMinionBehaviour
 	public WalkToExitState _walkToExit;
 
 	public PrepareEffectState _prepareShoot;
-	public SpawnMinionsState _shoot;
+	public FireArrowState _shoot;
 	public IdleState _waitAfterShoot;
 
 	private State _currentState;

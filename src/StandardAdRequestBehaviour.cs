@@ -78,6 +78,9 @@ public class StandardAdRequestBehaviour : CollectLevelEventsManager
 	
 	
 	private void ShowFullscreenAd(){
-		
+		PersonalInterstitionalProviderBehaviour ad = FindObjectOfType<PersonalInterstitionalProviderBehaviour>();
+		// An ad that has not loaded yet shows once it has.
+		if (ad != null && !ad.ShowAd())
+			ad._showAdOnLoad = true;
 	}
 }

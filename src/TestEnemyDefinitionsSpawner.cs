@@ -74,9 +74,9 @@ public class TestEnemyDefinitionsSpawner : BaseWaveSpawner
 	{
 		if (!_isRunning)
 			return;
-		// _currentEnemy has already been advanced past the spawned enemy, so after the last spawn
-		// this index equals the array length.
+		// _currentEnemy has already been advanced past the spawned enemy, so it is that enemy's
+		// 1-based number.
 		if (_currentEnemyObject != null)
-			GUI.Label(new Rect(10, 100, 200, 80), "Enemy (" + _currentEnemy + "/" + _enemies._enemies.Length +"): \n" + _enemies._enemies[_currentEnemy].name);
+			GUI.Label(new Rect(10, 100, 200, 80), "Enemy (" + _currentEnemy + "/" + _enemies._enemies.Length +"): \n" + _enemies._enemies[_currentEnemy - 1].name);
 	}
 }

@@ -1,0 +1,10 @@
+namespace BehaviorLibrary
+{
+    public enum BehaviorReturnCode
+    {
+        Success,
+        Failure
+    }
+
+    public delegate bool ConditionalDelegate();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IWalkToExit
+{
+	void SetExit(Vector3 pos);
+}

@@ -1,0 +1,13 @@
+// Stands in for the Google Analytics plug-in: screen hits are printed.
+using System;
+
+public class Analytics
+{
+    // Set by the host at start, as the plug-in's own scene object would.
+    public static Analytics gua;
+
+    public void sendAppScreenHit(string screenName)
+    {
+        Console.WriteLine("[analytics] screen hit: " + screenName);
+    }
+}
