@@ -5,6 +5,22 @@ public static class Build
 {
     public const string AppId = "example-app";
 
+    // The menu and highscore screens lie in the x-y plane; their buttons share one size.
+    public static readonly Vector3 ScreenButton = new Vector3(0.7f, 0.3f, 0.1f);
+
+    public static Vector3 V(float x, float y)
+    {
+        return new Vector3(x, y, 0);
+    }
+
+    // The camera of the menu and highscore scenes, looking along +z.
+    public static Camera ScreenCamera()
+    {
+        Camera camera = Add<Camera>("MainCamera", new Vector3(0, 0, -10));
+        camera.orthographicSize = 2.4f;
+        return camera;
+    }
+
     public static GameObject Obj(string name, Vector3 position, Transform parent = null)
     {
         GameObject go = new GameObject(name);

@@ -4,17 +4,11 @@ using static Build;
 // Scene 2 "highscore": one screen in the x-y plane, camera as in the menu.
 public static class HighscoreScene
 {
-    private static readonly Vector3 Size = new Vector3(0.7f, 0.3f, 0.1f);
-
-    private static Vector3 V(float x, float y)
-    {
-        return new Vector3(x, y, 0);
-    }
+    private static readonly Vector3 Size = ScreenButton;
 
     public static void Build()
     {
-        Camera camera = Add<Camera>("MainCamera", new Vector3(0, 0, -10));
-        camera.orthographicSize = 2.4f;
+        ScreenCamera();
 
         HighscoreManagerBehaviour highscores = Add<HighscoreManagerBehaviour>("Highscores", V(0, 0));
         highscores._appId = AppId;

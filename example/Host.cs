@@ -22,8 +22,7 @@ public static class Host
         }
         WWW.ServerUrl = Server.Url;
         Scenes.Register();
-        Application.LoadLevel(0);
-        Engine.Step();
+        Load("menu");
     }
 
     public static void Stop()
@@ -33,7 +32,8 @@ public static class Host
         Server = null;
     }
 
-    // As opening a scene in the editor: no start level is set, so the game begins at wave 0.
+    // As opening a scene in the editor: no start level is set, so the game begins at wave 0. Runs the
+    // frame that loads the scene and its first frame.
     public static void Load(string scene)
     {
         int index;
@@ -41,6 +41,7 @@ public static class Host
             Application.LoadLevel(index);
         else
             Application.LoadLevel(scene);
+        Engine.Step();
         Engine.Step();
     }
 

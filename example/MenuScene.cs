@@ -8,17 +8,11 @@ using static Build;
 public static class MenuScene
 {
     private const float A = -1.2f, B = -0.4f, C = 0.4f, D = 1.2f;
-    private static readonly Vector3 Size = new Vector3(0.7f, 0.3f, 0.1f);
-
-    private static Vector3 V(float x, float y)
-    {
-        return new Vector3(x, y, 0);
-    }
+    private static readonly Vector3 Size = ScreenButton;
 
     public static void Build()
     {
-        Camera camera = Add<Camera>("MainCamera", new Vector3(0, 0, -10));
-        camera.orthographicSize = 2.4f;
+        ScreenCamera();
 
         StartMenueBehaviour menu = Add<StartMenueBehaviour>("Menu", V(0, 0));
         GameObject m = menu.gameObject;

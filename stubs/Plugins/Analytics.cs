@@ -1,4 +1,4 @@
-// Stands in for the Google Analytics plug-in: screen hits are printed.
+// Stands in for the analytics plug-in: screen hits are printed.
 using System;
 
 public class Analytics
