@@ -83,7 +83,7 @@ public class AnimationBehaviour : MonoBehaviour
 		if (_state != state || _stateTime < 0f || state == State.HURT)
 		{
 			// WALK may be replayed while already walking, which picks a new random walk clip.
-			if (_state != state || _state == State.WALK)
+			if (_state != state || _state == State.WALK || state == State.HURT)
 			{
 				string str = string.Empty;
 				_nextState = state;

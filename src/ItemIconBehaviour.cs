@@ -40,8 +40,11 @@ public class ItemIconBehaviour : MonoBehaviour
 	
 	public void OnClick()
 	{
-		// The manager may also unequip another item, but only this icon refreshes here.
+		// The manager may also unequip another item, so every shown icon refreshes.
 		_manager.OnItemSelected(_item);
-		UpdateIcon();
+		foreach (ItemIconBehaviour icon in FindObjectsOfType<ItemIconBehaviour>())
+		{
+			icon.UpdateIcon();
+		}
 	}
 }

@@ -77,7 +77,7 @@ public class SpecialWall : Special
             if (IsOutside(m.GetComponent<Collider>().bounds, m.transform.position))
                 continue;
             var c = m.GetComponent<BaseTopToBottomBehaviour>();
-            if (c._hurtPlayerOnHit)
+            if (c._hurtPlayerOnHit || c.IsDead())
                 continue;
             //How much hits does it need to die, e.g. never more than 2
             for (int i = 0; i < Math.Min(2, c._lifePoints); i++)
