@@ -31,7 +31,7 @@ public class EnemyTests : GameTest
 
     private static float Flat(Vector3 a, Vector3 b)
     {
-        return Mathf.Sqrt((a.x - b.x) * (a.x - b.x) + (a.z - b.z) * (a.z - b.z));
+        return (float)System.Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.z - b.z) * (a.z - b.z));
     }
 
     private static float Range(List<Sample> path)
