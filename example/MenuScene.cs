@@ -46,7 +46,7 @@ public static class MenuScene
         menu._resumeText = Text("ResumeText", V(C, 0.9f), "RESUME", choice);
 
         menu._checkpointMenu = Obj("CheckpointMenu", V(0, 0.3f));
-        menu._checkpointMenu.SetActive(false);
+        menu._checkpointMenu.AddComponent<DisableOnStartBehaviour>();
         menu._checkPointButtons = new GameObject[8];
         for (int i = 0; i < 8; i++)
             menu._checkPointButtons[i] = Button("OnStartCheckpoint" + (i + 1), V(A + 0.8f * (i % 4), i < 4 ? 0.5f : 0.1f), Size, m, menu._checkpointMenu.transform).gameObject;
