@@ -29,7 +29,6 @@ namespace UnityEngine
             public object Wait;
             public float ResumeAt;
             public int LastFrame;
-            public Coroutine Handle = new Coroutine();
         }
 
         public const float FrameStep = 1f / 30f;
@@ -45,8 +44,9 @@ namespace UnityEngine
         private static Collider _mouseOver;
         private static Collider _mousePressed;
 
+        private static int _frameCount;
+
         public static bool QuitRequested;
-        public static int FrameCount;
         public static string LoadedLevelName = string.Empty;
         public static List<string> OpenedUrls = new List<string>();
         public static List<string> Sounds = new List<string>();
@@ -99,7 +99,7 @@ namespace UnityEngine
 
         public static void Step()
         {
-            FrameCount++;
+            _frameCount++;
             Time.deltaTime = FrameStep * Time.timeScale;
             Time.time += Time.deltaTime;
             Input.BeginFrame();
@@ -121,7 +121,7 @@ namespace UnityEngine
                     Call(mb, "Update");
 
             foreach (Routine routine in _routines.ToList())
-                if (routine.LastFrame != FrameCount && IsReady(routine))
+                if (routine.LastFrame != _frameCount && IsReady(routine))
                     Advance(routine);
 
             GUI._frame = new List<GuiElement>();
@@ -443,10 +443,9 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
         {
             Routine routine = new Routine { Owner = owner, Body = body };
+            _routines.Add(routine);
             Advance(routine);
-            if (!routine.Handle._done)
-                _routines.Add(routine);
-            return routine.Handle;
+            return new Coroutine();
         }
 
         private static bool IsReady(Routine routine)
@@ -460,14 +459,12 @@ namespace UnityEngine
                 return Time.time >= routine.ResumeAt;
             if (routine.Wait is WWW)
                 return ((WWW)routine.Wait).isDone;
-            if (routine.Wait is Coroutine)
-                return ((Coroutine)routine.Wait)._done;
             return true;
         }
 
         private static void Advance(Routine routine)
         {
-            routine.LastFrame = FrameCount;
+            routine.LastFrame = _frameCount;
             bool more;
             try
             {
@@ -480,15 +477,12 @@ namespace UnityEngine
             }
             if (!more)
             {
-                routine.Handle._done = true;
                 _routines.Remove(routine);
                 return;
             }
             routine.Wait = routine.Body.Current;
             if (routine.Wait is WaitForSeconds)
                 routine.ResumeAt = Time.time + ((WaitForSeconds)routine.Wait)._seconds;
-            else if (routine.Wait is IEnumerator)
-                routine.Wait = StartCoroutine(routine.Owner, (IEnumerator)routine.Wait);
         }
 
         // ----- Instantiate: copies what Unity serializes -----

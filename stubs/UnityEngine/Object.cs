@@ -315,7 +315,6 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        internal bool _done;
     }
 
     public sealed class WaitForSeconds
