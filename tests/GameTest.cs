@@ -22,8 +22,11 @@ public abstract class GameTest : IDisposable
         Host.Start();
     }
 
+    // A prompt left open would keep its scene's handlers on the plug-in's static events.
     public void Dispose()
     {
+        if (EtceteraAndroid.IsPromptOpen)
+            Host.Cancel();
         Engine.Reset();
         File.Delete(PlayerPrefs.FilePath);
     }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -12,9 +11,9 @@ public class HighscoreTests : GameTest
     public void NewScoreAsksNameSavesAndSends()
     {
         PlayerPrefs.SetString("HIGHSCORE_PROMPT", "Ann");
-        string prompt = Output(() => NewScore(424242));
+        NewScore(424242);
         Assert.True(EtceteraAndroid.IsPromptOpen);
-        Assert.Contains("[Ann]", prompt);
+        Assert.Equal("Ann", EtceteraAndroid.PromptText);
         int requests = Host.Server.Requests.Count;
         Host.Answer("Zed24");
         Host.Wait(1);
@@ -26,7 +25,8 @@ public class HighscoreTests : GameTest
         Assert.Contains("/Highscore/Get", sent[1]);
         Host.Tap("ShowAllTime");
         Assert.Contains("Zed24", Rows("Name"));
-        Assert.Contains("[Zed24]", Output(() => NewScore(5)));
+        NewScore(5);
+        Assert.Equal("Zed24", EtceteraAndroid.PromptText);
     }
 
     // Job 25: loading sign, Match/Best toggle, own entry highlighted, daily/weekly/all-time tabs.
@@ -125,14 +125,5 @@ public class HighscoreTests : GameTest
     private static bool Highlighted(int row)
     {
         return Find<TextMesh>("Name" + row).color == Find<GuiHighscoreEntry>("Entry" + row)._isMyScoreColor;
-    }
-
-    private static string Output(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter text = new StringWriter();
-        Console.SetOut(text);
-        try { action(); } finally { Console.SetOut(old); }
-        return text.ToString();
     }
 }

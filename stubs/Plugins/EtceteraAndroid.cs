@@ -13,12 +13,14 @@ public static class EtceteraAndroid
     public static void showAlertPrompt(string title, string message, string placeHolder, string text, string positiveButton, string negativeButton)
     {
         _promptOpen = true;
+        PromptText = text;
         Console.WriteLine("[prompt] " + title + ": " + message + " [" + text + "] (hint: " + placeHolder + ") buttons: "
             + positiveButton + " / " + negativeButton + " (answer TEXT or cancel)");
     }
 
-    // Host member: whether a prompt waits for an answer.
+    // Host members: whether a prompt waits for an answer, and the text it was opened with.
     public static bool IsPromptOpen { get { return _promptOpen; } }
+    public static string PromptText { get; private set; }
 
     // Host member: the positive button with this text.
     public static void AnswerPrompt(string text)
