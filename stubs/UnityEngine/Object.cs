@@ -46,12 +46,6 @@ namespace UnityEngine
             return Engine.Instantiate(original, position, rotation);
         }
 
-        public static Object Instantiate(Object original)
-        {
-            Transform t = original is GameObject ? ((GameObject)original).transform : ((Component)original).transform;
-            return Engine.Instantiate(original, t.position, t.rotation);
-        }
-
         public static void Destroy(Object obj)
         {
             Engine.Destroy(obj, 0f);
