@@ -49,13 +49,9 @@ public static class Host
     // collider is in view.
     public static void Tap(string name)
     {
-        Camera camera = Camera.main;
-        foreach (GameObject go in Engine.SceneObjects.Where(o => o.name == name))
+        foreach (GameObject go in Engine.SceneObjects.Where(o => o.name == name && o.GetComponent<Collider>() != null))
         {
-            Collider collider = go.GetComponent<Collider>();
-            if (collider == null || camera == null)
-                continue;
-            Vector3 p = camera.WorldToScreenPoint(collider.bounds.center);
+            Vector3 p = ScreenPoint(go);
             if (p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height && p.z > 0)
             {
                 Click(p.x, p.y);
@@ -63,6 +59,18 @@ public static class Host
             }
         }
         throw new InvalidOperationException("no active object '" + name + "' with a collider in view");
+    }
+
+    public static void Tap(GameObject go)
+    {
+        Vector3 p = ScreenPoint(go);
+        Click(p.x, p.y);
+    }
+
+    // The centre of the object's collider on the screen.
+    public static Vector3 ScreenPoint(GameObject go)
+    {
+        return Camera.main.WorldToScreenPoint(go.GetComponent<Collider>().bounds.center);
     }
 
     public static void Click(float x, float y)

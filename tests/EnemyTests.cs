@@ -102,7 +102,7 @@ public class EnemyTests : GameTest
         GameObject boss = GameTests.Spawn(13);
         Host.Wait(2);
         Assert.True(boss.transform.position.z < 5.5f);
-        GameTests.TapOn(boss);
+        Host.Tap(boss);
         Assert.True(boss.transform.position.z > 6.3f);
         Assert.Contains("hit", boss.GetComponent<Animator>().triggers);
         GameTests.Until(() => !boss.activeSelf);
@@ -110,8 +110,8 @@ public class EnemyTests : GameTest
         GameObject copy = Find("SkeletonBoss(Clone)(Clone)");
         Assert.False(copy.GetComponent<BaseMinionBehaviour>()._countAsProgress);
         Host.Wait(1);
-        GameTests.TapOn(copy);
-        GameTests.TapOn(copy);
+        Host.Tap(copy);
+        Host.Tap(copy);
         Assert.True(copy.GetComponent<BaseMinionBehaviour>().IsDead());
         Assert.Contains("dead", copy.GetComponent<Animator>().triggers);
     }

@@ -25,12 +25,6 @@ public class GameTests : GameTest
         return go;
     }
 
-    internal static void TapOn(GameObject go)
-    {
-        Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-        Host.Click(p.x, p.y);
-    }
-
     internal static void Until(Func<bool> done, float seconds = 30)
     {
         for (float t = 0; t < seconds && !done(); t += 0.1f)
@@ -79,7 +73,7 @@ public class GameTests : GameTest
         Assert.Null(Find("StartLevelHud"));
         Assert.Null(Find("LevelFader"));
         Assert.Contains("wave_start", Engine.Sounds);
-        TapOn(Alive()[0].gameObject);
+        Host.Tap(Alive()[0].gameObject);
         Assert.Equal(1.5f, Find("ProgressFill").transform.localScale.x, 2);
         Assert.Equal(-1.5f, Find("ProgressMarker").transform.position.x, 2);
         Host.Key("F5");
@@ -102,7 +96,7 @@ public class GameTests : GameTest
         Assert.Equal(4, Alive().Length);
         Host.Wait(1);
         Assert.Equal(4, Alive().Length);
-        Until(() => { if (Alive().Length > 0) TapOn(Alive()[0].gameObject); return Find("StartLevelHud") != null; }, 8);
+        Until(() => { if (Alive().Length > 0) Host.Tap(Alive()[0].gameObject); return Find("StartLevelHud") != null; }, 8);
         Assert.Equal("3", Text("StartLevelText"));
         Assert.Equal(3, Gm._liveCount);
     }
@@ -156,11 +150,11 @@ public class GameTests : GameTest
         List<bool> clicks = new List<bool>();
         EventAggregator.GetEvent<ClickedEvent>().Subscribe(clicks.Add);
         GameObject leap = Spawn(3);
-        TapOn(leap);
+        Host.Tap(leap);
         Assert.True(Find("BloodSpot(Clone)") != null || Find("BloodSpot2(Clone)") != null);
         Assert.Equal("hurt", leap.GetComponent<Animation>().playing);
         Assert.False(Dead(leap));
-        TapOn(leap);
+        Host.Tap(leap);
         Assert.Equal("die", leap.GetComponent<Animation>().playing);
         Assert.Equal("200", Text("Score"));
         Assert.Equal("200", Text("FloatingScore(Clone)"));
@@ -169,7 +163,7 @@ public class GameTests : GameTest
         Host.Wait(0.3f);
         Assert.False(leap.activeSelf);
         Host.Click(160, 100);
-        TapOn(Spawn(14));
+        Host.Tap(Spawn(14));
         EventAggregator.GetEvent<ClickedEvent>().Unsubscribe(clicks.Add);
         Assert.Equal(2, Gm._liveCount);
         Assert.Null(Find("Life2"));
@@ -258,7 +252,7 @@ public class GameTests : GameTest
     public void ExtraLifeAtThreshold()
     {
         StartWave(0, 9950);
-        TapOn(Spawn(0));
+        Host.Tap(Spawn(0));
         Assert.Equal(4, Gm._liveCount);
         Assert.NotNull(Find("Life3"));
         Assert.Equal("You earned an extra life!", Text("BubbleText"));
@@ -272,11 +266,11 @@ public class GameTests : GameTest
         PlayerPrefs.SetInt("CURRENT_SCORE", 9950);
         GameManager._resumeGame = true;
         StartWave(0);
-        TapOn(Spawn(0));
+        Host.Tap(Spawn(0));
         Assert.Equal(7, Gm._liveCount);
         Assert.Null(Find("BubbleText"));
-        TapOn(Spawn(14));
-        TapOn(Spawn(0, 2));
+        Host.Tap(Spawn(14));
+        Host.Tap(Spawn(0, 2));
         Assert.Equal("10150", Text("Score"));
         Assert.Equal(6, Gm._liveCount);
     }
@@ -286,14 +280,14 @@ public class GameTests : GameTest
     {
         StartWave(0);
         Gm._chanceToGetCoin = 1;
-        TapOn(Spawn(0));
+        Host.Tap(Spawn(0));
         GameObject coin = Find("Coin(Clone)");
         Host.Wait(1.1f);
-        TapOn(coin);
+        Host.Tap(coin);
         Assert.Equal("600", Text("Score"));
         Assert.Contains("coin", Engine.Sounds);
         Assert.Null(Find("Coin(Clone)"));
-        TapOn(Spawn(0));
+        Host.Tap(Spawn(0));
         Host.Wait(4.8f);
         Assert.NotNull(Find("Coin(Clone)"));
         Host.Wait(0.4f);
@@ -314,7 +308,7 @@ public class GameTests : GameTest
         Assert.True(GameManager.Paused);
         Assert.Equal(0, Time.timeScale);
         Vector3 at = minion.transform.position;
-        TapOn(minion);
+        Host.Tap(minion);
         Host.Wait(1);
         Assert.Equal(at, minion.transform.position);
         Assert.False(Dead(minion));
@@ -391,7 +385,7 @@ public class GameTests : GameTest
         StartWave(0);
         GameObject[] minions = new[] { -3f, -1f, 1f, 3f }.Select(x => Spawn(0, x)).ToArray();
         foreach (GameObject minion in minions)
-            TapOn(minion);
+            Host.Tap(minion);
         Assert.Equal(new[] { 0, 1, 1, 0 }, keys.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Equal("Sharp eye", Text("PopupHeader"));
         Host.Click(160, 100);

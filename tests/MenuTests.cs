@@ -11,17 +11,6 @@ public class MenuTests : GameTest
         return Find(name) != null;
     }
 
-    private static Vector3 ScreenPos(GameObject go)
-    {
-        return Camera.main.WorldToScreenPoint(go.GetComponent<Collider>().bounds.center);
-    }
-
-    private static void ClickOn(GameObject go)
-    {
-        Vector3 p = ScreenPos(go);
-        Host.Click(p.x, p.y);
-    }
-
     private static void Reload(string key, int value)
     {
         PlayerPrefs.SetInt(key, value);
@@ -74,7 +63,7 @@ public class MenuTests : GameTest
         GameObject[] buttons = Find<StartMenueBehaviour>("Menu")._checkPointButtons;
         Host.Tap("OnOpenCheckpoints");
         Assert.Equal(new[] { true, true, false, false, false, false, false, false }, buttons.Select(b => b.activeSelf));
-        ClickOn(buttons[1]);
+        Host.Tap(buttons[1]);
         Host.Wait(2);
         Assert.Equal("game", Application.loadedLevelName);
         Assert.Equal("6", Text("StartLevelText"));
@@ -180,7 +169,7 @@ public class MenuTests : GameTest
     {
         ButtonBehaviour button = Find<ButtonBehaviour>("OnShowAchievements");
         SpriteRenderer sprite = button.GetComponent<SpriteRenderer>();
-        Vector3 p = ScreenPos(button.gameObject);
+        Vector3 p = Host.ScreenPoint(button.gameObject);
         Input.SetMouse(p, false);
         Engine.Step();
         Assert.Equal(Color.yellow, sprite.color);
