@@ -26,13 +26,13 @@ public static class MenuScene
         menu._howToScreen2 = Obj("HowToScreen2", V(30, 0)).transform;
         menu._howToScreen3 = Obj("HowToScreen3", V(40, 0)).transform;
 
-        // Main screen. The two checkpoint start buttons replace Start once 5 levels are finished.
+        // Main screen. Once 5 levels are finished, Start gives way to its checkpoint pair: a Start of its
+        // own (the start-or-resume choice stays) and the button that opens the checkpoint menu.
         menu._startButton = Button("OnStartGame", V(A, 1.7f), Size, m).gameObject;
-        menu._checkPointStartButton1 = Button("OnStartCheckpoint1", V(B, 1.7f), Size, m).gameObject;
-        menu._checkPointStartButton2 = Button("OnStartCheckpoint2", V(C, 1.7f), Size, m).gameObject;
+        menu._checkPointStartButton1 = Button("OnStartGame", V(B, 1.7f), Size, m).gameObject;
+        menu._checkPointStartButton2 = Button("OnOpenCheckpoints", V(C, 1.7f), Size, m).gameObject;
         menu._checkPointStartButton1.SetActive(false);
         menu._checkPointStartButton2.SetActive(false);
-        Button("OnOpenCheckpoints", V(D, 1.7f), Size, m);
         Button("OnShowHighscore", V(A, 1.3f), Size, m);
         Button("OnShowAchievements", V(B, 1.3f), Size, m);
         Button("OnShowHowTo1", V(C, 1.3f), Size, m);

@@ -309,6 +309,7 @@ public class StartMenueBehaviour : MonoBehaviour
 
 	public void OnLoadStartMenu()
 	{
+		HighscoreManagerBehaviour._newScore = null;
 		EtceteraAndroid.showProgressDialog("Loading Game", "Please wait....");
 		Application.LoadLevel(0);
 	}

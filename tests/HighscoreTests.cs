@@ -25,6 +25,11 @@ public class HighscoreTests : GameTest
         Assert.Contains("/Highscore/Get", sent[1]);
         Host.Tap("ShowAllTime");
         Assert.Contains("Zed24", Rows("Name"));
+        Host.Tap("OnLoadStartMenu");
+        Host.Wait(1);
+        Assert.False(EtceteraAndroid.IsPromptOpen);
+        Assert.Single(JsonMapper.ToObject<HighscoreSetting>(PlayerPrefs.GetString("HIGHSCORE_KEY")).Entries);
+        Assert.Single(Host.Server.Requests.Skip(requests), r => r.Contains("/Highscore/Add"));
         NewScore(5);
         Assert.Equal("Zed24", EtceteraAndroid.PromptText);
     }

@@ -54,20 +54,26 @@ public class MenuTests : GameTest
         Assert.False(On("Life5"));
     }
 
-    // Job 3: ten finished levels give two checkpoints; checkpoint 2 (level 10) clamps to the last wave.
+    // Job 3: from 5 finished levels Start gives way to its pair, its own Start (Resume stays) and the
+    // checkpoint button; twelve give two checkpoints; checkpoint 2 (level 10) clamps to the last wave.
     [Fact]
     public void CheckpointsFollowFinishedLevels()
     {
-        Reload("LAST_FINISHED_LEVEL", 10);
-        Assert.False(On("OnStartGame"));
-        GameObject[] buttons = Find<StartMenueBehaviour>("Menu")._checkPointButtons;
+        PlayerPrefs.SetInt("CURRENT_LEVEL", 7);
+        Reload("LAST_FINISHED_LEVEL", 12);
+        StartMenueBehaviour menu = Find<StartMenueBehaviour>("Menu");
+        Assert.False(menu._startButton.activeSelf);
+        Host.Tap("OnStartGame");
+        Assert.True(On("OnResume"));
+        Assert.Equal("Resume (7)", Text("ResumeText"));
         Host.Tap("OnOpenCheckpoints");
-        Assert.Equal(new[] { true, true, false, false, false, false, false, false }, buttons.Select(b => b.activeSelf));
-        Host.Tap(buttons[1]);
+        Assert.Equal(new[] { true, true, false, false, false, false, false, false }, menu._checkPointButtons.Select(b => b.activeSelf));
+        Host.Tap(menu._checkPointButtons[1]);
         Host.Wait(2);
         Assert.Equal("game", Application.loadedLevelName);
         Assert.Equal("6", Text("StartLevelText"));
         Host.Load("menu");
+        Host.Tap("OnOpenCheckpoints");
         Host.Tap("OnStartCheckpoint1");
         Host.Wait(2);
         Assert.Equal("5", Text("StartLevelText"));
@@ -239,6 +245,7 @@ public class MenuTests : GameTest
     public void EscapeOrder()
     {
         PlayerPrefs.SetInt("CURRENT_LEVEL", 2);
+        Reload("LAST_FINISHED_LEVEL", 5);
         Host.Tap("OnStartGame");
         Host.Tap("OnOpenCheckpoints");
         Host.Tap("OnShowHowTo1");
@@ -255,17 +262,15 @@ public class MenuTests : GameTest
         Assert.True(Engine.QuitRequested);
     }
 
-    // Rule (job 3): the checkpoint threshold is 5 finished levels.
+    // Rule (job 3): the checkpoint threshold is 5 finished levels, for the pair and for checkpoint 1 alone.
     [Fact]
     public void CheckpointThreshold()
     {
         Reload("LAST_FINISHED_LEVEL", 4);
-        Assert.True(On("OnStartGame"));
-        Host.Tap("OnOpenCheckpoints");
-        Assert.False(On("OnStartCheckpoint1"));
-        Host.Tap("OnExitCheckpoints");
+        Assert.True(Find<StartMenueBehaviour>("Menu")._startButton.activeSelf);
+        Assert.False(On("OnOpenCheckpoints"));
         Reload("LAST_FINISHED_LEVEL", 5);
-        Assert.False(On("OnStartGame"));
+        Assert.False(Find<StartMenueBehaviour>("Menu")._startButton.activeSelf);
         Host.Tap("OnOpenCheckpoints");
         GameObject[] buttons = Find<StartMenueBehaviour>("Menu")._checkPointButtons;
         Assert.True(buttons[0].activeSelf);
