@@ -115,12 +115,14 @@ public class GameManager : MonoBehaviour
       _wave = PlayerPrefs.GetInt("CURRENT_LEVEL", 0);
       _score = PlayerPrefs.GetInt("CURRENT_SCORE", 0);
       _liveCount = PlayerPrefs.GetInt("CURRENT_LIFES", 0);
+      _resumeGame = false;
     }
 
     if (_isRespawn > 0)
     {
       // A positive respawn value replaces any resumed or default score.
       _score = _isRespawn;
+      _isRespawn = -1;
     }
 
     // Stored one below the wave to play, because ShowIntermediate increments before starting; e.g.
@@ -194,19 +196,19 @@ public class GameManager : MonoBehaviour
     {
       case 0: // LEFT
         pos.x = wallBounds.center.x - wallBounds.extents.x;
-        pos.y = Random.Range(-wallBounds.extents.y, wallBounds.extents.y) + wallBounds.center.y;
+        pos.z = Random.Range(-wallBounds.extents.z, wallBounds.extents.z) + wallBounds.center.z;
         break;
       case 1: // UP
         pos.x = Random.Range(-wallBounds.extents.x, wallBounds.extents.x) + wallBounds.center.x;
-        pos.y = wallBounds.center.y - wallBounds.extents.y;
+        pos.z = wallBounds.center.z - wallBounds.extents.z;
         break;
       case 2: // RIGHT
         pos.x = wallBounds.center.x + wallBounds.extents.x;
-        pos.y = Random.Range(-wallBounds.extents.y, wallBounds.extents.y) + wallBounds.center.y;
+        pos.z = Random.Range(-wallBounds.extents.z, wallBounds.extents.z) + wallBounds.center.z;
         break;
       case 3: // DOWN
         pos.x = Random.Range(-wallBounds.extents.x, wallBounds.extents.x) + wallBounds.center.x;
-        pos.y = wallBounds.center.y + wallBounds.extents.y;
+        pos.z = wallBounds.center.z + wallBounds.extents.z;
         break;
     }
 
@@ -301,6 +303,7 @@ public class GameManager : MonoBehaviour
         if (_gameWon == false)
         {
           _gameWon = true;
+          _state = State.GAME_WON;
           StartCoroutine(OnGameWon());
         }
       }

@@ -84,6 +84,7 @@ public class HudManager : MonoBehaviour
     }
     
     public void OnRestart() {
+		GameManager._testStartLevel = 1;
 		Application.LoadLevel(1);
     }
     

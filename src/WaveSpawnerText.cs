@@ -16,7 +16,14 @@ public class WaveSpawnerText : BaseWaveSpawner
     private float _timer;
     private int _lastSpawnIndex = 0;
 
-    public override void UpdateSpawner(float seconds, GameManager manager)
+    public override void Awake()
+    {
+        base.Awake();
+
+        ParseSpawnTimes();
+    }
+
+    private void ParseSpawnTimes()
     {
         if (_spawnTimes == null)
         {
@@ -35,7 +42,10 @@ public class WaveSpawnerText : BaseWaveSpawner
                 _enemyIndex[i] = int.Parse(s[1], CultureInfo.InvariantCulture);
             }
         }
+    }
 
+    public override void UpdateSpawner(float seconds, GameManager manager)
+    {
         if (_lastSpawnIndex == _spawnTimes.Length)
             return;
 
@@ -60,7 +70,6 @@ public class WaveSpawnerText : BaseWaveSpawner
 
     public override int GetTotalEnemyCount()
     {
-        // Valid only after the first update has parsed the text; before that _spawnTimes is null.
         return _spawnTimes.Length;
     }
 }

@@ -58,7 +58,7 @@ public class GameTests : GameTest
         return string.Join("|", Engine.Gui.Where(g => g.Kind == "Label").Select(g => g.Text));
     }
 
-    [Fact] // Job 12: start-level HUD, saved progress, spawning, progress bar, F5 to the next wave with its sound
+    [Fact] // Job 12: start-level HUD, saved progress, spawning on the border's edges, progress bar, F5 to the next wave with its sound
     public void WaveFlowFromStartToNextWave()
     {
         Host.Tap("OnStartGame");
@@ -85,6 +85,17 @@ public class GameTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("CURRENT_LEVEL"));
         Assert.Equal(Text("Score"), PlayerPrefs.GetInt("CURRENT_SCORE").ToString());
         Assert.Equal(0, Find("ProgressFill").transform.localScale.x, 2);
+        for (int i = 0; i < 10; i++)
+        {
+            Vector3 p;
+            Quaternion r;
+            Gm.GetNextEnemyPosition(out p, out r);
+            Assert.Equal(2, p.y, 3);
+            Assert.True(Math.Abs(Math.Abs(p.x) - 5) < 0.01f || Math.Abs(Math.Abs(p.z) - 8) < 0.01f);
+            Vector3 facing = r * Vector3.forward;
+            Assert.Equal(0, facing.y, 3);
+            Assert.True(Vector3.Dot(facing, p) > 0);
+        }
     }
 
     [Fact] // Job 12: a direction-random wave spawns its total from the top entries and ends when all are removed
@@ -101,10 +112,17 @@ public class GameTests : GameTest
         Assert.Equal(3, Gm._liveCount);
     }
 
-    [Fact] // Job 12: timed text lines and scripted lines with speech bubbles spawn on time at their entries
+    [Fact] // Job 12: timed text lines (counted even before the wave starts) and scripted lines with speech bubbles spawn on time
     public void TimedAndScriptedWavesSpawnOnTime()
     {
-        StartWave(3);
+        StartWave(2);
+        Host.Key("F5");
+        Host.Wait(1.2f);
+        Spawn(0, 0, -9);
+        Host.Wait(0.5f);
+        Host.Tap("OnStartLevel");
+        Host.Wait(1);
+        Assert.Equal(3, Gm._wave);
         Assert.Equal(new[] { "WalkStraight(Clone)" }, Minions());
         Host.Wait(1);
         Assert.Contains("Circles(Clone)", Minions());
@@ -199,16 +217,21 @@ public class GameTests : GameTest
         Assert.NotNull(Find("DisableRespawn"));
     }
 
-    [Fact] // Job 16: respawn keeps the wave for the score less the cost; then only continue; restart reloads
+    [Fact] // Job 16: respawn (after a resume too) keeps the wave for the score less the cost; then only continue; restart is a new game
     public void RespawnContinueAndRestart()
     {
-        StartWave(1, 6000);
+        PlayerPrefs.SetInt("CURRENT_LEVEL", 1);
+        PlayerPrefs.SetInt("CURRENT_SCORE", 6000);
+        PlayerPrefs.SetInt("CURRENT_LIFES", 3);
+        GameManager._resumeGame = true;
+        StartWave(1);
         Lose();
         Assert.Null(Find("DisableRespawn"));
         Host.Tap("OnDeadRespawn");
         Host.Wait(2);
         Assert.Equal("1", Text("StartLevelText"));
         Assert.Equal("1000", Text("Score"));
+        Assert.NotNull(Find("Life2"));
         Host.Tap("OnStartLevel");
         Lose();
         Host.Tap("OnDeadRespawn");
@@ -217,7 +240,8 @@ public class GameTests : GameTest
         Host.Tap("OnRestart");
         Host.Wait(2);
         Assert.Null(Find("GameLostHud"));
-        Assert.NotNull(Find("StartLevelHud"));
+        Assert.Equal("1", Text("StartLevelText"));
+        Assert.Equal("0", Text("Score"));
         Assert.NotNull(Find("Life2"));
 
         StartWave(1);
@@ -226,7 +250,7 @@ public class GameTests : GameTest
         Assert.Equal("highscore", Application.loadedLevelName);
     }
 
-    [Fact] // Job 17: after a longer pause the last wave plays; its end shows the won HUD with sound, event and score
+    [Fact] // Job 17: after a longer pause the last wave plays; its end stops play and shows the won HUD with sound, event and score
     public void LastWaveWon()
     {
         List<int> won = new List<int>();
@@ -244,6 +268,9 @@ public class GameTests : GameTest
         Assert.Contains("game_won", Engine.Sounds);
         Assert.Equal(new[] { 6 }, won);
         Assert.Equal(700, HighscoreManagerBehaviour._newScore.Score);
+        Host.Wait(8);
+        Assert.Null(Find("GameLostHud"));
+        Assert.Equal(6, PlayerPrefs.GetInt("CURRENT_LEVEL"));
         Host.Tap("OnBackToMenu");
         Assert.Equal("menu", Application.loadedLevelName);
     }
