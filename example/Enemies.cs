@@ -188,7 +188,7 @@ public static class Enemies
         sets._animations = new[]
         {
             Set("spawn", true, "spawn"), Set("walk", false, "walk"), Set("idle", false, "idle"), Set("hit", true, "hurt"),
-            Set("dead", true, "die"), Set("prepare_arrow", true, "prepare_arrow"), Set("shoot", true, "shoot")
+            Set("dead", false, "die"), Set("prepare_arrow", true, "prepare_arrow"), Set("shoot", true, "shoot")
         };
     }
 

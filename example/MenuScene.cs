@@ -73,8 +73,10 @@ public static class MenuScene
         model.AddComponent<AnimationTest>();
     }
 
+    // The music comes first: its VolumeController starts before the volume manager does.
     private static void BuildVolume()
     {
+        Music("MenuMusic", "menu_music");
         VolumeManagerSingleton volume = Add<VolumeManagerSingleton>("Volume", V(0, 0));
         volume._iconsSound = new GameObject[4];
         volume._iconsMusic = new GameObject[4];
@@ -85,7 +87,6 @@ public static class MenuScene
         }
         Button("ToggleSound", V(C, 2.1f), Size, volume.gameObject);
         Button("ToggleMusic", V(D, 2.1f), Size, volume.gameObject);
-        Music("MenuMusic", "menu_music");
     }
 
     private static void BuildDresser()
@@ -150,7 +151,9 @@ public static class MenuScene
 
         AchievementList list = Add<AchievementList>("AchievementList", V(10, 1.6f));
         list._achievementPrototype = prototype;
-        list._achievementsPerPage = 3;
+        list._achievementsPerPage = 1;
+        list._achievementColumnsPerPage = 2;
+        list._columnWidth = 1.6f;
         list._yDistance = -0.8f;
         list._btPrev = Button("OnShowPrevious", V(10 + A, -1.1f), Size, list.gameObject).gameObject;
         list._btNext = Button("OnShowNext", V(10 + D, -1.1f), Size, list.gameObject).gameObject;

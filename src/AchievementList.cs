@@ -51,7 +51,7 @@ public class AchievementList : MonoBehaviour
 
         this._currentAchievementIndex = startIndex;
         int lastIndex = 0;
-        for (int i = 0; i < _achievementsPerPage; i++)
+        for (int i = 0; i < _achievements.Length; i++)
         {
             int achievementIndex = i + startIndex;
             if (achievementIndex >= achievements.Count)
@@ -68,22 +68,22 @@ public class AchievementList : MonoBehaviour
             }
         }
 
-        int pageCount = (_manager.GetAchievements().Count + _achievementsPerPage - 1) / _achievementsPerPage;
+        int pageCount = (_manager.GetAchievements().Count + _achievements.Length - 1) / _achievements.Length;
 
         _btPrev.SetActive(startIndex > 0);
-        _btNext.SetActive(lastIndex / _achievementsPerPage < pageCount - 1);
+        _btNext.SetActive(lastIndex / _achievements.Length < pageCount - 1);
 
         _totalPageNumber.text = pageCount.ToString();
-        _currentPageNumber.text = ((lastIndex / _achievementsPerPage) + 1).ToString();
+        _currentPageNumber.text = ((lastIndex / _achievements.Length) + 1).ToString();
     }
 
     public void OnShowNext()
     {
-        if (_currentAchievementIndex + this._achievementsPerPage > _manager.GetAchievements().Count)
+        if (_currentAchievementIndex + this._achievements.Length > _manager.GetAchievements().Count)
         {
             return;
         }
-        this._currentAchievementIndex += this._achievementsPerPage;
+        this._currentAchievementIndex += this._achievements.Length;
         this.SetupAchievements(_currentAchievementIndex);
     }
 
@@ -93,7 +93,7 @@ public class AchievementList : MonoBehaviour
         {
             return;
         }
-        this._currentAchievementIndex -= this._achievementsPerPage;
+        this._currentAchievementIndex -= this._achievements.Length;
         this.SetupAchievements(_currentAchievementIndex);
     }
 }

@@ -73,13 +73,14 @@ public class AnimationSetBehaviour : MonoBehaviour
 		if (state._oneShot || state != _state)
 		{
 			string str = string.Empty;
-			// Sets _nextState to the set itself, so when the timer runs out this same set plays
-			// again with a new random clip.
-			_nextState = state;
+			// A one-shot set goes back to the default set when its timer runs out; any other set
+			// stays current.
+			_nextState = state._oneShot ? _animations.FirstOrDefault(x => x._name == _defaultAnimationSet) : state;
 			float fadeLength = 0.3f;
 
-			// A set whose clip list is empty makes Random.Range return 0 and index an empty array.
-			str = state._animations[Random.Range(0, state._animations.Length)];
+			// A set whose clip list is empty picks no clip.
+			if (state._animations.Length > 0)
+				str = state._animations[Random.Range(0, state._animations.Length)];
 			if (state._oneShot)
 			{
 				fadeLength = 0f;

@@ -30,7 +30,7 @@ public class ClickCountAchievement : Achievement {
         }
 
         _currentClickCount++;
-        if (_currentClickCount > _clickCount)
+        if (_currentClickCount >= _clickCount)
         {
             this.SetFulfilled(true);
             PlayerPrefs.SetInt(_keyInternal, _currentClickCount);

@@ -37,7 +37,7 @@ public class EnemyHitInRowAchievement : Achievement
         {
             _currentClickCount = 0;
         }
-        if (_currentClickCount > _clickCount)
+        if (_currentClickCount >= _clickCount)
         {
             this.SetFulfilled(true);
         }

@@ -125,6 +125,12 @@ public class GameManager : MonoBehaviour
       _isRespawn = -1;
     }
 
+    // Lives for the thresholds a resumed or respawned score has already passed were given before.
+    while (_score >= _nextExtraLife)
+    {
+      _nextExtraLife += _extraLifeEvery;
+    }
+
     // Stored one below the wave to play, because ShowIntermediate increments before starting; e.g.
     // a saved level of 3 becomes 2 here and 3 when play begins.
     _wave = _wave - 1;
@@ -187,8 +193,8 @@ public class GameManager : MonoBehaviour
   {
     pos = new Vector3();
     pos.y = _isInsideBorder.bounds.center.y;
-    // Integer Random.Range excludes the upper bound, so side is 0 to 2 and case 3 is never chosen.
-    int side = Random.Range(0, 3);
+    // Integer Random.Range excludes the upper bound, so side is 0 to 3.
+    int side = Random.Range(0, 4);
 
     Bounds wallBounds = _isInsideBorder.bounds;
 

@@ -92,20 +92,23 @@ public class HighscoreManagerBehaviour : MonoBehaviour {
 			yield return new WaitForSeconds(0.1f);
 		
 		Debug.LogWarning(web.text);
-		HighscoreHelper.HighscoreSetting retrievedSetting = JsonMapper.ToObject<HighscoreHelper.HighscoreSetting>(web.text);
-		_settings[(int)HighscoreType.DAILY].Entries.Clear();
-		_settings[(int)HighscoreType.WEEKLY].Entries.Clear();
-		_settings[(int)HighscoreType.ALLTIME].Entries.Clear();
-		_settings[(int)HighscoreType.MATCH_DAILY].Entries.Clear();
-		_settings[(int)HighscoreType.MATCH_WEEKLY].Entries.Clear();
-		_settings[(int)HighscoreType.MATCH_ALLTIME].Entries.Clear();
+		// A failed request leaves the online tables as they were, but still marks them loaded.
+		if(web.error == null) {
+			HighscoreHelper.HighscoreSetting retrievedSetting = JsonMapper.ToObject<HighscoreHelper.HighscoreSetting>(web.text);
+			_settings[(int)HighscoreType.DAILY].Entries.Clear();
+			_settings[(int)HighscoreType.WEEKLY].Entries.Clear();
+			_settings[(int)HighscoreType.ALLTIME].Entries.Clear();
+			_settings[(int)HighscoreType.MATCH_DAILY].Entries.Clear();
+			_settings[(int)HighscoreType.MATCH_WEEKLY].Entries.Clear();
+			_settings[(int)HighscoreType.MATCH_ALLTIME].Entries.Clear();
 
-		_settings[(int)HighscoreType.DAILY].Entries.AddRange(retrievedSetting.Daily);
-		_settings[(int)HighscoreType.WEEKLY].Entries.AddRange(retrievedSetting.Weekly);
-		_settings[(int)HighscoreType.ALLTIME].Entries.AddRange(retrievedSetting.AllTime);
-		_settings[(int)HighscoreType.MATCH_DAILY].Entries.AddRange(retrievedSetting.MatchDaily);
-		_settings[(int)HighscoreType.MATCH_WEEKLY].Entries.AddRange(retrievedSetting.MatchWeekly);
-		_settings[(int)HighscoreType.MATCH_ALLTIME].Entries.AddRange(retrievedSetting.MatchAllTime);
+			_settings[(int)HighscoreType.DAILY].Entries.AddRange(retrievedSetting.Daily);
+			_settings[(int)HighscoreType.WEEKLY].Entries.AddRange(retrievedSetting.Weekly);
+			_settings[(int)HighscoreType.ALLTIME].Entries.AddRange(retrievedSetting.AllTime);
+			_settings[(int)HighscoreType.MATCH_DAILY].Entries.AddRange(retrievedSetting.MatchDaily);
+			_settings[(int)HighscoreType.MATCH_WEEKLY].Entries.AddRange(retrievedSetting.MatchWeekly);
+			_settings[(int)HighscoreType.MATCH_ALLTIME].Entries.AddRange(retrievedSetting.MatchAllTime);
+		}
 		
 		_settings[(int)HighscoreType.DAILY].Loaded = true;
 		_settings[(int)HighscoreType.WEEKLY].Loaded = true;

@@ -35,8 +35,8 @@ public class HighscoreSetting
         int counter = 0;
         foreach (HighscoreEntry entry in _entries)
         {
-            // Keeps ascending order; ties place the new entry before equal scores.
-            if (entry.Score >= score)
+            // Keeps descending order, best first; ties place the new entry before equal scores.
+            if (entry.Score <= score)
                 break;
             counter++;
         }
@@ -49,8 +49,8 @@ public class HighscoreSetting
             _entries[i].Place = i;
         }
 
-        // Compares scores, so true whenever the last score equals the new one.
-        if (_entries[_entries.Count - 1].Score == entryToAdd.Score)
+        // Compares scores, so true whenever the best score equals the new one.
+        if (_entries[0].Score == entryToAdd.Score)
             return true;
         else
             return false;

@@ -25,9 +25,9 @@ public class MiniSoundManager{
 		audioSrc.pitch = pitch;
 		audioSrc.volume = volume;
 		
-		// The temporary object is removed after the clip's length in seconds, so each call cleans
-		// up its own object.
-		Object.Destroy(audioSrc.gameObject, audioSrc.clip.length);
+		// The temporary object is removed once the clip has played at its pitch (a lower pitch plays
+		// longer), so each call cleans up its own object.
+		Object.Destroy(audioSrc.gameObject, audioSrc.clip.length / audioSrc.pitch);
 	}
 	
 	public static AudioSource PlayClipAt(AudioClip clip, Vector3 pos){

@@ -117,7 +117,7 @@ public class MinionWalkLinesBehaviour : StateBasedMinionBehaviour
 		{
 			_walkState = WalkState.RIGHT;
 
-			Vector3 rel = new Vector3(_startPosition2.x + _walkSideDistance, 0.0f, 0.0f);
+			Vector3 rel = _startRotation * new Vector3(_startPosition2.x + _walkSideDistance, 0.0f, 0.0f);
 			Vector3 newTarget = transform.position;
 			newTarget.x = rel.x;
 			_walkToTarget.SetTarget(newTarget);

@@ -34,8 +34,8 @@ public class MonstersKilledAchievement : Achievement
 
         _currentMonstersKilled++;
 
-        // Strictly greater, so with 100 the achievement is fulfilled on the 101st kill.
-        if (_currentMonstersKilled > _monsterCount)
+        // With 100 the achievement is fulfilled on the 100th kill.
+        if (_currentMonstersKilled >= _monsterCount)
         {
             SetFulfilled(true);
             // The count is also written to PlayerPrefs in OnDisable.

@@ -54,9 +54,7 @@ public class PersonalAd3dBehaviour : MonoBehaviour
             case RuntimePlatform.WindowsPlayer: platform = "windows"; break;
             case RuntimePlatform.WindowsWebPlayer: platform = "windowsWebPlayer"; break;
             case RuntimePlatform.OSXWebPlayer: platform = "osxWebPlayer"; break;
-            // Any other platform throws inside the coroutine, which ends it before any request is
-            // sent.
-            default: throw new System.NotImplementedException("platform not supported!");
+            default: platform = Application.platform.ToString(); break;
         }
 
         string requestAdUrl = "https://ads.example/unitytest/ads/getadd.php";
@@ -65,8 +63,8 @@ public class PersonalAd3dBehaviour : MonoBehaviour
         requestAdUrl += "&deviceModel=" + WWW.EscapeURL(deviceModel);
         requestAdUrl += "&deviceName=" + WWW.EscapeURL(deviceName);
         requestAdUrl += "&deviceId=" + WWW.EscapeURL(deviceId);
-        // Integers need no escaping; platform is also left raw since it comes only from the fixed
-        // strings above.
+        // Integers need no escaping; platform is also left raw since it comes only from the strings
+        // above or the platform's enum name.
         requestAdUrl += "&screenWidth=" + screenWidth;
         requestAdUrl += "&screenHeight=" + screenHeight;
         requestAdUrl += "&platform=" + platform;
@@ -95,8 +93,7 @@ public class PersonalAd3dBehaviour : MonoBehaviour
 
             if (splitEntries.Length != 4)
             {
-                // Concatenating the array logs its type name, not its contents.
-                Debug.LogWarning("Invalid ad answer got: " + splitEntries);
+                Debug.LogWarning("Invalid ad answer got: " + tempString);
             }
             else
             {

@@ -137,7 +137,8 @@ public class PersonalAdProviderBehaviour : MonoBehaviour
                 platform = "osxWebPlayer";
                 break;
             default:
-                throw new NotImplementedException("platform not supported!");
+                platform = Application.platform.ToString();
+                break;
         }
 
         string requestAdUrl =

@@ -46,6 +46,7 @@ public class PersonalInterstitionalProviderBehaviour : MonoBehaviour
         if (_adLoaded)
         {
             _showAd = true;
+            _adCancelled = false;
 
             _darkenBackground.SetActive(true);
             Camera camera = _guiCamera;
@@ -92,7 +93,8 @@ public class PersonalInterstitionalProviderBehaviour : MonoBehaviour
                 platform = "wp8";
                 break;
             default:
-                throw new NotImplementedException("platform not supported!");
+                platform = Application.platform.ToString();
+                break;
         }
 
         string requestAdUrl =

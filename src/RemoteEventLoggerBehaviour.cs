@@ -64,7 +64,8 @@ public class RemoteEventLoggerBehaviour : MonoBehaviour
                 platform = "wp8";
                 break;
             default:
-                throw new NotImplementedException("platform not supported!");
+                platform = Application.platform.ToString();
+                break;
         }
         msg.Platform = platform;
         

@@ -18,7 +18,8 @@ public class VolumeManagerSingleton : MonoBehaviour {
 	public string _volumeSoundKey = "VOLUME_SOUND";
 	public string _volumeMusicKey = "VOLUME_MUSIC";
 	
-	private void Start(){
+	// Awake, so the saved levels are loaded before any VolumeController's Start reads them.
+	private void Awake(){
 		LoadVolumes();
 	}
 	

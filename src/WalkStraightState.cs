@@ -8,7 +8,7 @@ public class WalkStraightState : State {
 	public float _minWalkSpeed;
 	public float _maxWalkSpeed;
 
-	float _walkTime;
+	protected float _walkTime;
 	float _walkSpeed;
 
 	public override void StartState ()

@@ -25,6 +25,9 @@ public class WalkToTargetState : WalkStraightState {
 	public override void UpdateState ()
 	{
 		base.UpdateState ();
+		// The timed walk has just ended this state; it is not ended a second time below.
+		if (!_loop && _walkTime <= 0)
+			return;
 		
 		Quaternion rot = _minion.transform.rotation;
 		Vector3 toExit = _target - _minion.transform.position;
@@ -35,8 +38,6 @@ public class WalkToTargetState : WalkStraightState {
 
 
 
-		// If the timed walk ends first, OnStateEnded runs before this check, and it can run again
-		// on the same frame.
 		if ((_target - _minion.transform.position).sqrMagnitude < _tolerance * _tolerance) {
 
 			Debug.Log("Target reached");

@@ -34,9 +34,8 @@ public class BaseWaveSpawner : WaveDefinition
     Vector3 center = spawnArea.transform.position;
 
 
-    // Uses size times scale as the half-range, so points can reach twice the collider's half
-    // extent.
-    Vector3 extents = new Vector3(
+    // Half of size times scale: the collider's half extents in world units.
+    Vector3 extents = 0.5f * new Vector3(
       spawnArea.size.x * spawnArea.transform.localScale.x,
       spawnArea.size.y * spawnArea.transform.localScale.y,
       spawnArea.size.z * spawnArea.transform.localScale.z);
@@ -192,14 +191,16 @@ public class DirectionScriptedSpawner : BaseWaveSpawner
 
     _lastSpawnIndex = 0;
     _timer = 0;
+    _totalTimer = 0;
+    _lastSpeechBubble = 0;
   }
 
   private void ParseSpawnTimes()
   {
     if (_spawnTimes == null)
     {
-      // Splits on the platform newline; a file with other line endings stays one line.
-      string[] tokens = _text.text.Split(new string[] { System.Environment.NewLine }, System.StringSplitOptions.RemoveEmptyEntries);
+      // Splits on either line-ending character, so any platform's files split.
+      string[] tokens = _text.text.Split(new char[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
       // Lines containing '#' or '//' or shorter than four characters are not spawns.
       List<string> filteredTokens = tokens.Where<string>(x => x.Contains("#") == false && x.Contains("//") == false && string.IsNullOrEmpty(x) == false && x.Length >= 4).ToList();
       int count = filteredTokens.Count<string>();
@@ -302,7 +303,7 @@ public class DirectionScriptedSpawner : BaseWaveSpawner
       BoxCollider spawnArea = GetEtry(_spawnEntries[idx]);
 
       Vector3 center = spawnArea.transform.position;
-      Vector3 extents = new Vector3(
+      Vector3 extents = 0.5f * new Vector3(
         spawnArea.size.x * spawnArea.transform.localScale.x,
         spawnArea.size.y * spawnArea.transform.localScale.y,
         spawnArea.size.z * spawnArea.transform.localScale.z);
@@ -332,6 +333,8 @@ public class DirectionScriptedSpawner : BaseWaveSpawner
   {
     _timer = 0;
     _lastSpawnIndex = 0;
+    _totalTimer = 0;
+    _lastSpeechBubble = 0;
   }
 
   public override int GetTotalEnemyCount()
@@ -387,7 +390,7 @@ public class TestEnemyDefinitionSpawnerOnDemand : BaseWaveSpawner
     Vector3 center = spawnArea.transform.position;
 
 
-    Vector3 extents = new Vector3(
+    Vector3 extents = 0.5f * new Vector3(
       spawnArea.size.x * spawnArea.transform.localScale.x,
       spawnArea.size.y * spawnArea.transform.localScale.y,
       spawnArea.size.z * spawnArea.transform.localScale.z);

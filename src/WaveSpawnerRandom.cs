@@ -29,7 +29,7 @@ public class WaveSpawnerRandom : BaseWaveSpawner
             }
         }
         _timer -= Time.deltaTime;
-        if (_timer < 0)
+        if (_timer < 0 && _spawnedEnemyCount < _totalEnemyCount)
         {
             // Adding instead of resetting keeps the spawn rhythm steady despite frame jitter.
             _timer += _spawnTime;

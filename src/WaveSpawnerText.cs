@@ -27,9 +27,8 @@ public class WaveSpawnerText : BaseWaveSpawner
     {
         if (_spawnTimes == null)
         {
-            // Lines are split on the platform newline, so a file using other line endings may not
-            // split.
-            var strings = _text.text.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            // Lines are split on either line-ending character, so any platform's files split.
+            var strings = _text.text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             _spawnTimes = new float[strings.Length];
             _enemyIndex = new int[strings.Length];
             for (int i = 0; i < strings.Length; i++)

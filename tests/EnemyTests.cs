@@ -80,7 +80,7 @@ public class EnemyTests : GameTest
         Assert.Equal(3, GameTests.Gm._liveCount);
     }
 
-    [Fact] // Job 14: the shooter prepares and fires arrows (AnimationSetBehaviour), an arrow leaving costs a life; the summoner summons
+    [Fact] // Job 14: the shooter prepares and fires arrows (AnimationSetBehaviour, a hit plays once), an arrow leaving costs a life; the summoner summons
     public void ShooterAndSummoner()
     {
         GameTests.StartWave(0);
@@ -93,6 +93,12 @@ public class EnemyTests : GameTest
         Assert.Equal(3, GameTests.Gm._liveCount);
         Host.Wait(3.5f);
         Assert.Equal(2, GameTests.Gm._liveCount);
+        GameObject shooter = GameTests.Spawn(11);
+        Host.Wait(0.7f);
+        Host.Tap(shooter);
+        Assert.Equal("hurt", shooter.GetComponent<Animation>().playing);
+        Host.Wait(0.5f);
+        Assert.Equal("walk", shooter.GetComponent<Animation>().playing);
     }
 
     [Fact] // Job 14: the boss (MechanimAnimationBehaviour) goes back to its start when hit and leaves a damaged copy when it escapes

@@ -98,9 +98,17 @@ public class GameTests : GameTest
         }
     }
 
-    [Fact] // Job 12: a direction-random wave spawns its total from the top entries and ends when all are removed
+    [Fact] // Job 12: a random wave spawns no more than its total; a direction-random one spawns its total from the top entries and ends when all are removed
     public void WaveEndsAtItsEnemyTotal()
     {
+        int escaped = 0;
+        EnemyEscapedEvent.EventAction count = m => escaped++;
+        EventAggregator.GetEvent<EnemyEscapedEvent>().Subscribe(count);
+        StartWave(1);
+        Host.Wait(6);
+        EventAggregator.GetEvent<EnemyEscapedEvent>().Unsubscribe(count);
+        Assert.Equal(4, Alive().Length + escaped);
+
         StartWave(2);
         Assert.True(Alive()[0].transform.position.z > 4);
         Host.Wait(3.5f);
@@ -112,9 +120,12 @@ public class GameTests : GameTest
         Assert.Equal(3, Gm._liveCount);
     }
 
-    [Fact] // Job 12: timed text lines (counted even before the wave starts) and scripted lines with speech bubbles spawn on time
+    [Fact] // Job 12: timed text lines (counted even before the wave starts, whatever their line ends) and scripted lines with speech bubbles spawn on time
     public void TimedAndScriptedWavesSpawnOnTime()
     {
+        List<string> escaped = new List<string>();
+        EnemyEscapedEvent.EventAction record = m => escaped.Add(m.name);
+        EventAggregator.GetEvent<EnemyEscapedEvent>().Subscribe(record);
         StartWave(2);
         Host.Key("F5");
         Host.Wait(1.2f);
@@ -125,9 +136,17 @@ public class GameTests : GameTest
         Assert.Equal(3, Gm._wave);
         Assert.Equal(new[] { "WalkStraight(Clone)" }, Minions());
         Host.Wait(1);
-        Assert.Contains("Circles(Clone)", Minions());
+        Assert.Contains("Circles(Clone)", Minions().Concat(escaped));
         Host.Wait(1);
-        Assert.Contains("Teleport(Clone)", Minions());
+        Assert.Contains("Teleport(Clone)", Minions().Concat(escaped));
+        EventAggregator.GetEvent<EnemyEscapedEvent>().Unsubscribe(record);
+        GameObject carriageReturns = new GameObject("CarriageReturns");
+        carriageReturns.SetActive(false);
+        WaveSpawnerText lines = carriageReturns.AddComponent<WaveSpawnerText>();
+        lines._background = Find<WaveSpawnerText>("Wave3")._background;
+        lines._text = new TextAsset("0.5:0\r1.5:1\r");
+        carriageReturns.SetActive(true);
+        Assert.Equal(2, lines.GetTotalEnemyCount());
 
         StartWave(4);
         Assert.Equal("Here they come!", Text("BubbleText"));
@@ -275,7 +294,7 @@ public class GameTests : GameTest
         Assert.Equal("menu", Application.loadedLevelName);
     }
 
-    [Fact] // Job 18: crossing _extraLifeEvery points gives a life with a speech bubble and sound
+    [Fact] // Job 18: crossing _extraLifeEvery points gives a life with a speech bubble and sound; a starting score past it gives none
     public void ExtraLifeAtThreshold()
     {
         StartWave(0, 9950);
@@ -284,6 +303,10 @@ public class GameTests : GameTest
         Assert.NotNull(Find("Life3"));
         Assert.Equal("You earned an extra life!", Text("BubbleText"));
         Assert.Contains("extra_life", Engine.Sounds);
+        StartWave(0, 25000);
+        Assert.Equal(3, Gm._liveCount);
+        Host.Tap(Spawn(0));
+        Assert.Equal(3, Gm._liveCount);
     }
 
     [Fact] // Job 18 rule: at the maximum no life is added and the passed threshold is not collected later
@@ -410,15 +433,14 @@ public class GameTests : GameTest
     {
         string[] keys = { "ACH_CLICKS", "ACH_HITS_IN_ROW", "ACH_MONSTERS_KILLED", "ACH_TIME_PLAYED" };
         StartWave(0);
-        GameObject[] minions = new[] { -3f, -1f, 1f, 3f }.Select(x => Spawn(0, x)).ToArray();
+        GameObject[] minions = new[] { -3f, -1f, 1f }.Select(x => Spawn(0, x)).ToArray();
         foreach (GameObject minion in minions)
             Host.Tap(minion);
         Assert.Equal(new[] { 0, 1, 1, 0 }, keys.Select(k => PlayerPrefs.GetInt(k)));
         Assert.Equal("Sharp eye", Text("PopupHeader"));
         Host.Click(160, 100);
-        Host.Click(160, 100);
         Assert.Equal("Busy fingers", Text("PopupHeader"));
-        Assert.Equal("Tap more than 5 times.", Text("PopupBody"));
+        Assert.Equal("Tap 5 times.", Text("PopupBody"));
         Host.Wait(60);
         Assert.Equal(new[] { 1, 1, 1, 1 }, keys.Select(k => PlayerPrefs.GetInt(k)));
         Host.Key("LeftShift", "R");

@@ -65,7 +65,8 @@ public class HighscoreTests : GameTest
         Assert.Equal(new[] { "Day25", "Week25", "Old25" }, Rows("Name").Take(3));
     }
 
-    // Job 25 rule: without a new score no toggle is offered, the empty local list says "no entries", daily shows the best list.
+    // Job 25 rule: without a new score no toggle is offered, the empty local list says "no entries", daily shows the best list;
+    // with the server out of reach the lists end loading with "no entries".
     [Fact]
     public void WithoutNewScoreBestListsOnly()
     {
@@ -78,9 +79,15 @@ public class HighscoreTests : GameTest
         Host.Tap("ShowDaily");
         Assert.Null(Find("NoEntries"));
         Assert.Contains("Best25", Rows("Name"));
+        WWW.ServerUrl = null;
+        Host.Load("highscore");
+        Host.Wait(1);
+        Host.Tap("ShowDaily");
+        Assert.Null(Find("StillLoading"));
+        Assert.NotNull(Find("NoEntries"));
     }
 
-    // Job 24 rule: the local list shows best first with places, the new score highlighted among older ones.
+    // Job 24 rule: the local list is saved and shown best first with places, the new score highlighted among older ones.
     [Fact]
     public void LocalListKeepsBestFirst()
     {
@@ -91,6 +98,8 @@ public class HighscoreTests : GameTest
         NewScore(200);
         Host.Answer("Mid");
         Host.Wait(1);
+        HighscoreEntry[] stored = JsonMapper.ToObject<HighscoreSetting>(PlayerPrefs.GetString("HIGHSCORE_KEY")).Entries.ToArray();
+        Assert.Equal(new[] { "High:0", "Mid:1", "Low:2" }, stored.Select(e => e.Name + ":" + e.Place));
         Host.Tap("ShowLocal");
         Assert.Equal(new[] { "High", "Mid", "Low" }, Rows("Name").Take(3));
         Assert.Equal(new[] { "1.", "2.", "3." }, Rows("Place").Take(3));

@@ -106,7 +106,7 @@ public class MenuTests : GameTest
         Assert.Equal("1500", Text("BestScore"));
     }
 
-    // Job 6: sound and music buttons step the level, icons and playing music follow, it is saved.
+    // Job 6: sound and music buttons step the level, icons and playing music and sounds follow, it is saved and loaded.
     [Fact]
     public void VolumeStepsIsShownSavedAndApplied()
     {
@@ -121,6 +121,24 @@ public class MenuTests : GameTest
         Host.Load("menu");
         Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(0, 4).Select(i => On("MusicIcon" + i)));
         Assert.Equal(2 / 3f, Find<AudioSource>("MenuMusic").volume, 3);
+        Reload("VOLUME_MUSIC", 1);
+        Assert.Equal(1 / 3f, Find<AudioSource>("MenuMusic").volume, 3);
+
+        // A sound played at a lower or higher pitch lasts its clip's length over the pitch.
+        AudioClip clip = new AudioClip("tick", 3);
+        AudioSource sound;
+        do
+        {
+            MiniSoundManager.PlayClip(clip, VolumeController.ControllerType.MUSIC, true, false);
+            sound = Object.FindObjectsOfType<AudioSource>().Last(a => a.clip == clip);
+        }
+        while (System.Math.Abs(sound.pitch - 1) < 0.05f);
+        Assert.Equal(1 / 3f, sound.volume, 3);
+        GameObject played = sound.gameObject;
+        Host.Wait(3 / sound.pitch - 0.1f);
+        Assert.True(played != null);
+        Host.Wait(0.2f);
+        Assert.True(played == null);
     }
 
     // Job 7: icon markers, equipping swaps the worn item, turn buttons and drag rotate the character.
@@ -144,7 +162,7 @@ public class MenuTests : GameTest
         Assert.True(Quaternion.Angle(rotation, Quaternion.AngleAxis(-45, Vector3.up)) < 0.1f);
     }
 
-    // Job 8: achievement bars by pages, fulfilled or not, with next, previous and page numbers.
+    // Job 8: achievement bars by pages of two columns, fulfilled or not, with next, previous and page numbers.
     [Fact]
     public void AchievementPages()
     {
@@ -152,21 +170,21 @@ public class MenuTests : GameTest
         Reload("ACH_TIME_PLAYED", 1);
         Host.Tap("OnShowAchievements");
         AchievementBar[] bars = Object.FindObjectsOfType<AchievementBar>();
-        Assert.Equal(new[] { "Busy fingers", "Sharp eye", "Monster hunter" }, bars.Select(b => b._header.text));
-        Assert.Equal(new[] { false, true, false }, bars.Select(b => b._fulfilled.activeSelf));
-        Assert.Equal(new[] { true, false, true }, bars.Select(b => b._unfulfilled.activeSelf));
+        Assert.Equal(new[] { "Busy fingers", "Sharp eye" }, bars.Select(b => b._header.text));
+        Assert.Equal(new[] { false, true }, bars.Select(b => b._fulfilled.activeSelf));
+        Assert.Equal(new[] { true, false }, bars.Select(b => b._unfulfilled.activeSelf));
         Assert.Equal("1/2", Text("CurrentPage") + "/" + Text("TotalPages"));
         Assert.False(On("OnShowPrevious"));
         Host.Tap("OnShowNext");
         bars = Object.FindObjectsOfType<AchievementBar>();
-        Assert.Equal("Old hand", Assert.Single(bars)._header.text);
-        Assert.Equal("Play for more than a minute.", bars[0]._body.text);
-        Assert.True(bars[0]._fulfilled.activeSelf);
+        Assert.Equal(new[] { "Monster hunter", "Old hand" }, bars.Select(b => b._header.text));
+        Assert.Equal("Play for more than a minute.", bars[1]._body.text);
+        Assert.Equal(new[] { false, true }, bars.Select(b => b._fulfilled.activeSelf));
         Assert.Equal("2/2", Text("CurrentPage") + "/" + Text("TotalPages"));
         Assert.False(On("OnShowNext"));
         Host.Tap("OnShowPrevious");
         Assert.Equal("1", Text("CurrentPage"));
-        Assert.Equal(3, Object.FindObjectsOfType<AchievementBar>().Length);
+        Assert.Equal(2, Object.FindObjectsOfType<AchievementBar>().Length);
     }
 
     // Job 9: hover, down and idle colours, release calls the handler; an inactive button stays put.

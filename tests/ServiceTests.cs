@@ -45,26 +45,30 @@ public class ServiceTests : GameTest
         Assert.Equal(BehaviorReturnCode.Failure, new Conditional(null).Behave());
     }
 
-    // Job 23: the interstitial shows after every 5th finished level, not before.
+    // Job 23: the interstitial shows after every 5th finished level, not before, again after it was closed.
     [Fact]
     public void InterstitialAfterEveryFifthFinishedLevel()
     {
-        Host.Load("game");
-        if (CollectLevelEventsManager.GetLevelFinishedCount() % 5 == 0)
-            Host.Load("game");
         do
+            Host.Load("game");
+        while (CollectLevelEventsManager.GetLevelFinishedCount() % 5 != 4);
+        for (int round = 0; round < 2; round++)
         {
-            Host.Wait(2);
-            Host.Tap("OnStartLevel");
-            Host.Wait(1);
-            Assert.Null(Find("DarkenBackground"));
-            int finished = CollectLevelEventsManager.GetLevelFinishedCount();
-            Host.Key("F5");
-            Assert.Equal(finished + 1, CollectLevelEventsManager.GetLevelFinishedCount());
+            do
+            {
+                Host.Wait(2);
+                Host.Tap("OnStartLevel");
+                Host.Wait(1);
+                Assert.Null(Find("DarkenBackground"));
+                int finished = CollectLevelEventsManager.GetLevelFinishedCount();
+                Host.Key("F5");
+                Assert.Equal(finished + 1, CollectLevelEventsManager.GetLevelFinishedCount());
+            }
+            while (CollectLevelEventsManager.GetLevelFinishedCount() % 5 != 0);
+            Assert.NotNull(Find("DarkenBackground"));
+            Assert.Contains(Engine.Gui, e => e.Kind == "Texture" && e.Rect.width == 320);
+            Host.Click(310, 390);
         }
-        while (CollectLevelEventsManager.GetLevelFinishedCount() % 5 != 0);
-        Assert.NotNull(Find("DarkenBackground"));
-        Assert.Contains(Engine.Gui, e => e.Kind == "Texture" && e.Rect.width == 320);
     }
 
     private static string Decrypt(string msg)
