@@ -41,7 +41,7 @@ public class TestEnemyDefinitionsSpawner : BaseWaveSpawner
 			Quaternion spawningRot;
 			
 			manager.GetNextEnemyPosition(out spawningPos, out spawningRot);			
-			var entry = this.GetEtry(0);
+			var entry = this.GetEntry(0);
 			spawningRot = entry.transform.rotation;
 			Vector3 spawningPoint = entry.transform.position;
 			// Half-extents of the entry box in world units: half the box size times the transform's

@@ -67,7 +67,7 @@ public class WaveDefinition : MonoBehaviour
         return _exitDescriptions[_exitDescriptions.Length - 1]._spawningPoint;
     }
 
-    public BoxCollider GetEtry(int index)
+    public BoxCollider GetEntry(int index)
     {
         return _entriesDescriptions[index]._spawningPoint;
     }

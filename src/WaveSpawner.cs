@@ -300,7 +300,7 @@ public class DirectionScriptedSpawner : BaseWaveSpawner
       manager.GetNextEnemyPosition(out pos, out rot);
 
       pos = _spawnPositions[idx];
-      BoxCollider spawnArea = GetEtry(_spawnEntries[idx]);
+      BoxCollider spawnArea = GetEntry(_spawnEntries[idx]);
 
       Vector3 center = spawnArea.transform.position;
       Vector3 extents = 0.5f * new Vector3(
@@ -384,7 +384,7 @@ public class TestEnemyDefinitionSpawnerOnDemand : BaseWaveSpawner
     Vector3 pos;
     Quaternion rot;
     manager.GetNextEnemyPosition(out pos, out rot);
-    BoxCollider spawnArea = GetEtry(0);
+    BoxCollider spawnArea = GetEntry(0);
 
     rot = spawnArea.transform.rotation;
     Vector3 center = spawnArea.transform.position;
