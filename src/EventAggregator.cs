@@ -41,9 +41,9 @@ public static class EventAggregator
     /// </summary>
     public static TEventType GetEvent<TEventType>() where TEventType : new()
     {
-        object _event;
+        object existing;
 
-        if (!_events.TryGetValue(typeof(TEventType), out _event))
+        if (!_events.TryGetValue(typeof(TEventType), out existing))
         {
             var e = new TEventType();
 
@@ -52,6 +52,6 @@ public static class EventAggregator
            return e;
         }
 
-        return (TEventType)_event;
+        return (TEventType)existing;
     }
 }

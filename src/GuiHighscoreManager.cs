@@ -121,13 +121,13 @@ public class GuiHighscoreManager : MonoBehaviour
                 }
                 if (newScore != null)
                 {
-                    var index = entries.FirstOrDefault(entry => newScore.Name == entry.Name && newScore.Score == entry.Score);
+                    var ownEntry = entries.FirstOrDefault(entry => newScore.Name == entry.Name && newScore.Score == entry.Score);
                     // If the player's new score would fall below the visible rows, the list is
                     // shifted so it lands in the last row; e.g. with 10 rows and the score at
                     // index 14, five entries are skipped.
-                    if (index != null && entries.IndexOf(index) > (_entries.Count() - 1))
+                    if (ownEntry != null && entries.IndexOf(ownEntry) > (_entries.Count() - 1))
                     {
-                        entries = entries.Skip((entries.IndexOf(index)) - (_entries.Count() - 1)).ToList();
+                        entries = entries.Skip((entries.IndexOf(ownEntry)) - (_entries.Count() - 1)).ToList();
                     }
                 }
                 for (int i = 0; i < Mathf.Min(_entries.Count(), entries.Count); i++)

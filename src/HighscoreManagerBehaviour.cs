@@ -56,9 +56,9 @@ public class HighscoreManagerBehaviour : MonoBehaviour {
 	
 	private void LoadSetting(HighscoreType type) {
 		if(type == HighscoreType.LOCAL) {
-			string c = PlayerPrefs.GetString(_highscoreKey, string.Empty);
-			if(!string.IsNullOrEmpty(c)) {
-				_settings[(int)type] = JsonMapper.ToObject<HighscoreSetting>(c);
+			string json = PlayerPrefs.GetString(_highscoreKey, string.Empty);
+			if(!string.IsNullOrEmpty(json)) {
+				_settings[(int)type] = JsonMapper.ToObject<HighscoreSetting>(json);
 			}
 			_settings[(int)type].Loaded = true;
 		} else {

@@ -31,7 +31,6 @@ public class MinionWalkLinesBehaviour : StateBasedMinionBehaviour
 	private Bounds _insideArea;
 
 	private Quaternion _startRotation;
-	private Vector3    _startPosition2;
 
 	public float _walkSideDistance;
 
@@ -52,9 +51,9 @@ public class MinionWalkLinesBehaviour : StateBasedMinionBehaviour
 
 		_walkState        = WalkState.DOWN;
 		_insideArea       = insideArea;
-		// Start rotation and position fix the lane all later targets are measured from.
+		// The start rotation, with the start position the base keeps, fixes the lane all later
+		// targets are measured from.
 		_startRotation   = transform.rotation;
-		_startPosition2 = transform.position;
 
 		_currentState = _spawnState;
 		_currentState.StartState();
@@ -83,7 +82,7 @@ public class MinionWalkLinesBehaviour : StateBasedMinionBehaviour
 			_walkState = WalkState.RIGHT;
 
 			// Only x is kept, so the sideways move holds the current height and forward position.
-			Vector3 relPosition = _startRotation * new Vector3(_startPosition2.x + _walkSideDistance, 0.0f, 0.0f);
+			Vector3 relPosition = _startRotation * new Vector3(_startPosition.x + _walkSideDistance, 0.0f, 0.0f);
 			Vector3 newTarget = transform.position;
 			newTarget.x = relPosition.x;
 			_walkToTarget.SetTarget(newTarget);
@@ -102,7 +101,7 @@ public class MinionWalkLinesBehaviour : StateBasedMinionBehaviour
 
 			// The left target is unrotated, unlike the right one, so the two mirror only when the
 			// start rotation leaves x unchanged.
-			Vector3 pos = new Vector3(_startPosition2.x - _walkSideDistance, 0.0f, 0.0f);
+			Vector3 pos = new Vector3(_startPosition.x - _walkSideDistance, 0.0f, 0.0f);
 			Vector3 newTarget = transform.position;
 			newTarget.x = pos.x;
 			_walkToTarget.SetTarget(newTarget);
@@ -117,7 +116,7 @@ public class MinionWalkLinesBehaviour : StateBasedMinionBehaviour
 		{
 			_walkState = WalkState.RIGHT;
 
-			Vector3 rel = _startRotation * new Vector3(_startPosition2.x + _walkSideDistance, 0.0f, 0.0f);
+			Vector3 rel = _startRotation * new Vector3(_startPosition.x + _walkSideDistance, 0.0f, 0.0f);
 			Vector3 newTarget = transform.position;
 			newTarget.x = rel.x;
 			_walkToTarget.SetTarget(newTarget);

@@ -69,22 +69,22 @@ public class PersonalAd3dBehaviour : MonoBehaviour
         requestAdUrl += "&screenHeight=" + screenHeight;
         requestAdUrl += "&platform=" + platform;
 
-        WWW hs_get = new WWW(requestAdUrl);
+        WWW adRequest = new WWW(requestAdUrl);
         Debug.Log("Getting personal ad");
         // Polls every 0.2 s, so completion is noticed up to 0.2 s late.
-        while (!hs_get.isDone)
+        while (!adRequest.isDone)
         {
             yield return new WaitForSeconds(0.2f);
         }
         Debug.Log("Got ad www request");
 
-        if (hs_get.error != null)
+        if (adRequest.error != null)
         {
             Debug.LogWarning("Error getting ad");
         }
         else
         {
-            byte[] byteArray = hs_get.bytes;
+            byte[] byteArray = adRequest.bytes;
             string tempString = System.Text.Encoding.ASCII.GetString(byteArray);
             // The reply must be exactly four non-empty CRLF lines: link, image URL, header,
             // description. Blank lines are dropped, so "a\r\n\r\nb\r\nc\r\nd" still counts as

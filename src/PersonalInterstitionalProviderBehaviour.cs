@@ -110,20 +110,20 @@ public class PersonalInterstitionalProviderBehaviour : MonoBehaviour
         requestAdUrl += "&platform=" + platform;
 
 
-        WWW hs_get = new WWW(requestAdUrl);
+        WWW adRequest = new WWW(requestAdUrl);
         Debug.Log("Getting personal ad");
-        while (!hs_get.isDone)
+        while (!adRequest.isDone)
         {
             yield return new WaitForSeconds(0.2f);
         }
         Debug.Log("Got ad www request");
-        if (hs_get.error != null)
+        if (adRequest.error != null)
         {
             Debug.LogWarning("Error getting ad");
         }
         else
         {
-            Byte[] byteArray = hs_get.bytes;
+            Byte[] byteArray = adRequest.bytes;
             string tempString = System.Text.Encoding.ASCII.GetString(byteArray);
 
             string[] splitEntries = tempString.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);

@@ -12,15 +12,15 @@ public class ProgressBarBehaviour : MonoBehaviour {
 		_finalScale =  _bar.transform.localScale/2;
 	}
 	
-	public void SetPercentage(float _percentage) {
-		Debug.Log("Set Progress: " + _percentage);
-		_percentage = Mathf.Clamp01(_percentage);
+	public void SetPercentage(float percentage) {
+		Debug.Log("Set Progress: " + percentage);
+		percentage = Mathf.Clamp01(percentage);
 		
 		Vector3 pos = _marker.transform.position;
-		pos.x = _leftPos.x + (_finalScale.x*_percentage*2);
+		pos.x = _leftPos.x + (_finalScale.x*percentage*2);
 		_marker.transform.position = pos;
 		
-		float width = (_finalScale.x*_percentage)*2;
+		float width = (_finalScale.x*percentage)*2;
 		
 		pos = _bar.transform.position;
 		pos.x = _leftPos.x + width/2;

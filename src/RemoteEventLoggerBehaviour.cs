@@ -85,12 +85,12 @@ public class RemoteEventLoggerBehaviour : MonoBehaviour
         {
             LogMsg msg = _logQueue.Dequeue();
 
-            string requestAdUrl = EventUrl;
+            string logUrl = EventUrl;
             string msgString = JsonMapper.ToJson(msg);
 
             string encrypted = Encryption.StringCipher.Encrypt(msgString, "<encryption-password>");
-            requestAdUrl += "?appId=" + WWW.EscapeURL(msg.AppId);
-            requestAdUrl += "&msg=" + WWW.EscapeURL(encrypted);
+            logUrl += "?appId=" + WWW.EscapeURL(msg.AppId);
+            logUrl += "&msg=" + WWW.EscapeURL(encrypted);
             MD5 md5 = new MD5CryptoServiceProvider();
 
             string rawData = msg.AppId + secretKey;
@@ -99,11 +99,11 @@ public class RemoteEventLoggerBehaviour : MonoBehaviour
             byte[] result = md5.ComputeHash(textToHash);
             string hexResult = BitConverter.ToString(result);
 
-            requestAdUrl += "&hash=" + hexResult;
+            logUrl += "&hash=" + hexResult;
             Debug.Log("LogUrl: " + EventUrl);
 
-            WWW hs_get = new WWW(requestAdUrl);
-            while (!hs_get.isDone)
+            WWW logRequest = new WWW(logUrl);
+            while (!logRequest.isDone)
             {
                 yield return new WaitForSeconds(0.2f);
             }

@@ -33,9 +33,9 @@ public class SpecialAddLife : Special
         EventAggregator.GetEvent<PopupDialogBehaviour.ShowPopupEvent>().Publish(popupDef);
     }
 
-    private void OnBuyExtraLife(bool obj)
+    private void OnBuyExtraLife(bool result)
     {
-        if (obj)
+        if (result)
         {
             var m = FindObjectOfType(typeof(GameManager)) as GameManager;
             m._liveCount++;

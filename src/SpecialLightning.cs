@@ -33,9 +33,9 @@ public class SpecialLightning : Special
         Buy();
     }
 
-    private void OnBuyLightning(bool obj)
+    private void OnBuyLightning(bool result)
     {
-        if (obj)
+        if (result)
         {
             _useLightningButton.SetActive(true);
             var m = FindObjectOfType(typeof(GameManager)) as GameManager;

@@ -30,9 +30,9 @@ public class SpecialWall : Special
         Buy();
     }
 
-    private void OnBuyWall(bool obj)
+    private void OnBuyWall(bool result)
     {
-        if (!obj)
+        if (!result)
             return;
         var m = FindObjectOfType(typeof(GameManager)) as GameManager;
         m.AddScore(-_cost, Vector3.zero, false);

@@ -56,11 +56,11 @@ public class StandardAdRequestBehaviour : CollectLevelEventsManager
 		base.OnLevelFinished(level);
 		
 		// Here we're evaluating if we should show our fullscreen ad.
-		int levelFinishedsCount = GetLevelFinishedCount();
+		int levelFinishedCount = GetLevelFinishedCount();
 		
 		// With 5, ads come after the 5th, 10th, 15th finished level; the > 0 check skips a count
 		// of 0.
-		if (levelFinishedsCount > 0 && levelFinishedsCount % _showFullscreenEveryXLevels == 0){
+		if (levelFinishedCount > 0 && levelFinishedCount % _showFullscreenEveryXLevels == 0){
 			
 			ShowFullscreenAd();
 		}

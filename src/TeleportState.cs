@@ -64,21 +64,21 @@ public class TeleportState : State {
 	}
 
 	/// <summary>
-	/// Projects the point onto the infinite line through vA and vB; the result can lie before vA or
-	/// past vB.
+	/// Projects the point onto the infinite line through lineStart and lineEnd; the result can lie
+	/// before lineStart or past lineEnd.
 	/// </summary>
-	public Vector3 Closest(Vector3 vA, Vector3 vB, Vector3 vPoint)
+	public Vector3 Closest(Vector3 lineStart, Vector3 lineEnd, Vector3 point)
 	{
-		var vVector1 = vPoint - vA;
-		var vVector2 = (vB - vA).normalized;
+		var toPoint = point - lineStart;
+		var direction = (lineEnd - lineStart).normalized;
 		
-		var t = Vector3.Dot(vVector2, vVector1);
+		var t = Vector3.Dot(direction, toPoint);
 		
-		var vVector3 = vVector2 * t;
+		var alongLine = direction * t;
 		
-		var vClosestPoint = vA + vVector3;
+		var closestPoint = lineStart + alongLine;
 		
-		return vClosestPoint;
+		return closestPoint;
 	}
 
 	public override void UpdateState ()

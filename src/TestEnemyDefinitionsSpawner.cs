@@ -46,9 +46,9 @@ public class TestEnemyDefinitionsSpawner : BaseWaveSpawner
 			Vector3 spawningPoint = entry.transform.position;
 			// Half-extents of the entry box in world units: half the box size times the transform's
 			// local scale, per axis.
-			Vector3 scale = 0.5f * new Vector3(entry.size.x * entry.transform.localScale.x, entry.size.y * entry.transform.localScale.y, entry.size.z * entry.transform.localScale.z);
+			Vector3 extents = 0.5f * new Vector3(entry.size.x * entry.transform.localScale.x, entry.size.y * entry.transform.localScale.y, entry.size.z * entry.transform.localScale.z);
 			// A random point across the box's width and depth, on its lower face.
-			Vector3 basePosition = new Vector3(UnityEngine.Random.Range(-scale.x, scale.x), -scale.y, UnityEngine.Random.Range(-scale.z, scale.z));		
+			Vector3 basePosition = new Vector3(UnityEngine.Random.Range(-extents.x, extents.x), -extents.y, UnityEngine.Random.Range(-extents.z, extents.z));		
 			// Rotating by the entry's rotation keeps the point inside the box when the zone is
 			// turned.
 			spawningPos = spawningPoint + entry.transform.rotation * basePosition;

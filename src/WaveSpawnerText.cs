@@ -33,12 +33,11 @@ public class WaveSpawnerText : BaseWaveSpawner
             _enemyIndex = new int[strings.Length];
             for (int i = 0; i < strings.Length; i++)
             {
-                var c = strings[i];
-                var s = c.Split(new char[] { ':' });
+                var parts = strings[i].Split(new char[] { ':' });
                 // Invariant culture, so the decimal point is always '.' regardless of device
                 // locale.
-                _spawnTimes[i] = float.Parse(s[0], CultureInfo.InvariantCulture);
-                _enemyIndex[i] = int.Parse(s[1], CultureInfo.InvariantCulture);
+                _spawnTimes[i] = float.Parse(parts[0], CultureInfo.InvariantCulture);
+                _enemyIndex[i] = int.Parse(parts[1], CultureInfo.InvariantCulture);
             }
         }
     }
