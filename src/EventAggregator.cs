@@ -8,14 +8,14 @@ public abstract class EventBase<TPayload>
     /// <summary>
     /// A handler subscribed twice is called twice, and Remove takes out one copy at a time.
     /// </summary>
-    private List<EventBase<TPayload>.EventAction> _subscriptions = new List<EventBase<TPayload>.EventAction>();
+    private List<EventAction> _subscriptions = new List<EventAction>();
 
-    public void Subscribe(EventBase<TPayload>.EventAction action)
+    public void Subscribe(EventAction action)
     {
         _subscriptions.Add(action);
     }
 
-    public void Unsubscribe(EventBase<TPayload>.EventAction action)
+    public void Unsubscribe(EventAction action)
     {
         _subscriptions.Remove(action);
     }

@@ -166,7 +166,7 @@ public class GameManager : MonoBehaviour
     {
       _enemyKilledCount++;
       // Progress fraction, e.g. 5 of 20 counted enemies gives 0.25.
-      _hudManager.SetLevelProgress((float)_enemyKilledCount / (float)_waves[_wave].GetTotalEnemyCount());
+      _hudManager.SetLevelProgress((float)_enemyKilledCount / _waves[_wave].GetTotalEnemyCount());
     }
 
     // Escaped enemies never drop coins.
@@ -236,9 +236,8 @@ public class GameManager : MonoBehaviour
   /// </summary>
   public bool IsOutside(Bounds bounds, Vector3 position)
   {
-    Bounds b = bounds;
     Bounds wallBounds = _isInsideBorder.bounds;
-    bool isOK = wallBounds.Intersects(b);
+    bool isOK = wallBounds.Intersects(bounds);
     return !isOK;
   }
 

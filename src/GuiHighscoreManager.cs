@@ -93,7 +93,6 @@ public class GuiHighscoreManager : MonoBehaviour
         _type = type;
         HighscoreSetting scores;
 
-        var order = HighscoreManagerBehaviour.HighscoreType.LOCAL;
         if (type == HighscoreManagerBehaviour.HighscoreType.DAILY && _match)
             type = HighscoreManagerBehaviour.HighscoreType.MATCH_DAILY;
         else if (type == HighscoreManagerBehaviour.HighscoreType.WEEKLY && _match)

@@ -196,7 +196,6 @@ public class HighscoreManagerBehaviour : MonoBehaviour {
 		WWW web = new WWW(url);
 		while (!web.isDone)
 			yield return new WaitForSeconds(0.1f);
-		string res = web.text;
 				
 		
 		LoadSetting(HighscoreType.ALLTIME);

@@ -49,7 +49,7 @@ public class HudManager : MonoBehaviour
         	bool next = i < lifeCount;
         	
         	if(!current && next && _gainLifeEffect != null) {
-				GameObject effect = (GameObject)Instantiate(_gainLifeEffect, _lifes[i].transform.position, Quaternion.identity);
+				Instantiate(_gainLifeEffect, _lifes[i].transform.position, Quaternion.identity);
         	}
             _lifes[i].SetActive(i < lifeCount);
         }

@@ -99,8 +99,6 @@ public class PersonalAd3dBehaviour : MonoBehaviour
             {
                 _adLink = splitEntries[0];
                 string adImageLink = splitEntries[1];
-                string tempAdHeader = splitEntries[2];
-                string tempAdDescription = splitEntries[3];
 
                 WWW imageLoader = new WWW(adImageLink);
                 while (!imageLoader.isDone)

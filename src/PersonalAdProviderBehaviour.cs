@@ -61,7 +61,7 @@ public class PersonalAdProviderBehaviour : MonoBehaviour
     public void Start()
     {
         float height = nativeScreenHeight;
-        float widthIdeal = nativeScreenHeight/(float) Screen.height*Screen.width;
+        float widthIdeal = nativeScreenHeight/Screen.height*Screen.width;
 
         _adRectangle = new Rect(0, 0, 240, 50);
         switch (_verticalAlignment)

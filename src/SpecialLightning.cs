@@ -39,7 +39,6 @@ public class SpecialLightning : Special
         {
             _useLightningButton.SetActive(true);
             var m = FindObjectOfType(typeof(GameManager)) as GameManager;
-            var h = FindObjectOfType(typeof(HudManager)) as HudManager;
             m.AddScore(-_cost, Vector3.zero, false);
             _bought = true;
             OnNewLevelStarting(0);

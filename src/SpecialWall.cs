@@ -70,7 +70,6 @@ public class SpecialWall : Special
         if (!_bought)
             return;
         //We close when a no-damage minion cross the line
-        var g = FindObjectOfType(typeof(GameManager)) as GameManager;
         var mm = FindObjectsOfType<MinionController>();
         foreach (var m in mm)
         {

@@ -20,11 +20,9 @@ public class VolumeController : MonoBehaviour {
 		AudioSource audioSrc = GetComponent<AudioSource>();
 		
 		if( _type == ControllerType.MUSIC ){
-			float v = VolumeManagerSingleton.GetMusicVolume();
-			audioSrc.volume = v;
+			audioSrc.volume = VolumeManagerSingleton.GetMusicVolume();
 		}else{
-			float v = VolumeManagerSingleton.GetSoundVolume();
-			audioSrc.volume = v;
+			audioSrc.volume = VolumeManagerSingleton.GetSoundVolume();
 		}
 	}
 	

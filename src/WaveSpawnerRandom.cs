@@ -47,7 +47,7 @@ public class WaveSpawnerRandom : BaseWaveSpawner
                     Vector3 spawningPosition;
                     Quaternion rotation;
                     manager.GetNextEnemyPosition(out spawningPosition, out rotation);
-                    var enemy = manager.SpawnEnemy(_entries[i]._enemy, spawningPosition, rotation);
+                    manager.SpawnEnemy(_entries[i]._enemy, spawningPosition, rotation);
                     break;
                 }
             }

@@ -55,7 +55,7 @@ public class WaveSpawnerText : BaseWaveSpawner
             Vector3 spawningPos;
             Quaternion rot;
             manager.GetNextEnemyPosition(out spawningPos, out rot);
-            var enemy = manager.SpawnEnemy(_enemies[_enemyIndex[_lastSpawnIndex]], spawningPos, rot);
+            manager.SpawnEnemy(_enemies[_enemyIndex[_lastSpawnIndex]], spawningPos, rot);
             _lastSpawnIndex++;
         }
     }
