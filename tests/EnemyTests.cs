@@ -39,7 +39,7 @@ public class EnemyTests : GameTest
         return path.Max(s => s.P.x) - path.Min(s => s.P.x);
     }
 
-    [Fact] // Job 14: walkers, leapers, circles, lines, zig-zag and teleport go through their states; TurnToCenter
+    [Fact] // Walkers, leapers, circles, lines, zig-zag and teleport go through their states; TurnToCenter
     public void WalkingMinionsFollowTheirStates()
     {
         GameTests.StartWave(0);
@@ -61,7 +61,7 @@ public class EnemyTests : GameTest
         Assert.True(hidden > 0 && p[8].Skip(hidden).Any(s => s.Shown));
     }
 
-    [Fact] // Job 14: spawn-wait-disappear and checkpoint minions vanish as escaped without costing a life
+    [Fact] // Spawn-wait-disappear and checkpoint minions vanish as escaped without costing a life
     public void DisappearingMinions()
     {
         int escaped = 0;
@@ -80,7 +80,7 @@ public class EnemyTests : GameTest
         Assert.Equal(3, GameTests.Gm._liveCount);
     }
 
-    [Fact] // Job 14: the shooter prepares and fires arrows (AnimationSetBehaviour, a hit plays once), an arrow leaving costs a life; the summoner summons
+    [Fact] // The shooter prepares and fires arrows (AnimationSetBehaviour, a hit plays once), an arrow leaving costs a life; the summoner summons
     public void ShooterAndSummoner()
     {
         GameTests.StartWave(0);
@@ -101,7 +101,7 @@ public class EnemyTests : GameTest
         Assert.Equal("walk", shooter.GetComponent<Animation>().playing);
     }
 
-    [Fact] // Job 14: the boss (MechanimAnimationBehaviour) goes back to its start when hit and leaves a damaged copy when it escapes
+    [Fact] // The boss (MechanimAnimationBehaviour) goes back to its start when hit and leaves a damaged copy when it escapes
     public void SkeletonBoss()
     {
         GameTests.StartWave(0);

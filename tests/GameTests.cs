@@ -58,7 +58,7 @@ public class GameTests : GameTest
         return string.Join("|", Engine.Gui.Where(g => g.Kind == "Label").Select(g => g.Text));
     }
 
-    [Fact] // Job 12: start-level HUD, saved progress, spawning on the border's edges, progress bar, F5 to the next wave with its sound
+    [Fact] // Start-level HUD, saved progress, spawning on the border's edges, progress bar, F5 to the next wave with its sound
     public void WaveFlowFromStartToNextWave()
     {
         Host.Tap("OnStartGame");
@@ -98,7 +98,7 @@ public class GameTests : GameTest
         }
     }
 
-    [Fact] // Job 12: a random wave spawns no more than its total; a direction-random one spawns its total from the top entries and ends when all are removed
+    [Fact] // A random wave spawns no more than its total; a direction-random one spawns its total from the top entries and ends when all are removed
     public void WaveEndsAtItsEnemyTotal()
     {
         int escaped = 0;
@@ -120,7 +120,7 @@ public class GameTests : GameTest
         Assert.Equal(3, Gm._liveCount);
     }
 
-    [Fact] // Job 12: timed text lines (counted even before the wave starts, whatever their line ends) and scripted lines with speech bubbles spawn on time
+    [Fact] // Timed text lines (counted even before the wave starts, whatever their line ends) and scripted lines with speech bubbles spawn on time
     public void TimedAndScriptedWavesSpawnOnTime()
     {
         List<string> escaped = new List<string>();
@@ -159,7 +159,7 @@ public class GameTests : GameTest
         Assert.Contains("CheckpointDisappear(Clone)", Minions());
     }
 
-    [Fact] // Job 12: the parade shows each enemy in turn with its label; on demand <, > and Create
+    [Fact] // The parade shows each enemy in turn with its label; on demand <, > and Create
     public void ParadeAndOnDemandWaves()
     {
         StartWave(5);
@@ -180,7 +180,7 @@ public class GameTests : GameTest
         Assert.Equal(new[] { "SpawnWalk(Clone)" }, Minions());
     }
 
-    [Fact] // Job 13: blood, a life point less, dead animation, points with floating score; a friend costs a life; every tap published
+    [Fact] // Blood, a life point less, dead animation, points with floating score; a friend costs a life; every tap published
     public void TappingMinions()
     {
         StartWave(0);
@@ -209,7 +209,7 @@ public class GameTests : GameTest
         Assert.Equal(new[] { true, true, false, true }, clicks);
     }
 
-    [Fact] // Job 15: escapes cost lives with pain borders; below zero the game is lost, progress cleared, score handed on
+    [Fact] // Escapes cost lives with pain borders; below zero the game is lost, progress cleared, score handed on
     public void EscapesCostLivesUntilLost()
     {
         StartWave(1, 300);
@@ -226,7 +226,7 @@ public class GameTests : GameTest
         Assert.Equal(300, HighscoreManagerBehaviour._newScore.Score);
     }
 
-    [Fact] // Job 15 rule: zero lives still plays; a score equal to the respawn cost offers no respawn
+    [Fact] // Zero lives still plays; a score equal to the respawn cost offers no respawn
     public void NoRespawnAtExactlyTheCost()
     {
         StartWave(1, 5000);
@@ -236,7 +236,7 @@ public class GameTests : GameTest
         Assert.NotNull(Find("DisableRespawn"));
     }
 
-    [Fact] // Job 16: respawn (after a resume too) keeps the wave for the score less the cost; then only continue; restart is a new game
+    [Fact] // Respawn (after a resume too) keeps the wave for the score less the cost; then only continue; restart is a new game
     public void RespawnContinueAndRestart()
     {
         PlayerPrefs.SetInt("CURRENT_LEVEL", 1);
@@ -269,7 +269,7 @@ public class GameTests : GameTest
         Assert.Equal("highscore", Application.loadedLevelName);
     }
 
-    [Fact] // Job 17: after a longer pause the last wave plays; its end stops play and shows the won HUD with sound, event and score
+    [Fact] // After a longer pause the last wave plays; its end stops play and shows the won HUD with sound, event and score
     public void LastWaveWon()
     {
         List<int> won = new List<int>();
@@ -294,7 +294,7 @@ public class GameTests : GameTest
         Assert.Equal("menu", Application.loadedLevelName);
     }
 
-    [Fact] // Job 18: crossing _extraLifeEvery points gives a life with a speech bubble and sound; a starting score past it gives none
+    [Fact] // Crossing _extraLifeEvery points gives a life with a speech bubble and sound; a starting score past it gives none
     public void ExtraLifeAtThreshold()
     {
         StartWave(0, 9950);
@@ -309,7 +309,7 @@ public class GameTests : GameTest
         Assert.Equal(3, Gm._liveCount);
     }
 
-    [Fact] // Job 18 rule: at the maximum no life is added and the passed threshold is not collected later
+    [Fact] // At the maximum no life is added and the passed threshold is not collected later
     public void ExtraLifeCappedAtMaximum()
     {
         PlayerPrefs.SetInt("CURRENT_LIFES", 7);
@@ -325,7 +325,7 @@ public class GameTests : GameTest
         Assert.Equal(6, Gm._liveCount);
     }
 
-    [Fact] // Job 19: a dropped coin is collected by a tap or vanishes after its lifetime; escapes drop none
+    [Fact] // A dropped coin is collected by a tap or vanishes after its lifetime; escapes drop none
     public void CoinsCollectedOrVanish()
     {
         StartWave(0);
@@ -348,7 +348,7 @@ public class GameTests : GameTest
         Assert.Null(Find("Coin(Clone)"));
     }
 
-    [Fact] // Job 20: Escape or Space opens the quit dialog and pauses; No plays on, Yes goes to the menu
+    [Fact] // Escape or Space opens the quit dialog and pauses; No plays on, Yes goes to the menu
     public void PauseDialog()
     {
         StartWave(0);
@@ -374,7 +374,7 @@ public class GameTests : GameTest
         Assert.False(GameManager.Paused);
     }
 
-    [Fact] // Job 21: extra life, lightning (strikes all but friends) and wall (catches three) each ask first and cost score
+    [Fact] // Extra life, lightning (strikes all but friends) and wall (catches three) each ask first and cost score
     public void ShopItems()
     {
         StartWave(0, 6000);
@@ -400,7 +400,7 @@ public class GameTests : GameTest
         Assert.True(Find<ButtonBehaviour>("BuyWall")._inactive);
     }
 
-    [Fact] // Job 21: the wall catches three minions, then lets the next pass
+    [Fact] // The wall catches three minions, then lets the next pass
     public void WallCatchesThree()
     {
         StartWave(0, 2000);
@@ -413,7 +413,7 @@ public class GameTests : GameTest
         Assert.Equal("300", Text("Score"));
     }
 
-    [Fact] // Job 21 rule: unaffordable items are inactive at level start and ignore taps; No buys nothing
+    [Fact] // Unaffordable items are inactive at level start and ignore taps; No buys nothing
     public void ShopNeedsScoreAndConsent()
     {
         StartWave(0, 1500);
@@ -428,7 +428,7 @@ public class GameTests : GameTest
         Assert.Equal(3, Gm._liveCount);
     }
 
-    [Fact] // Job 22: clicks, hits in a row, kills and time played pop up and are saved; Shift+R resets them
+    [Fact] // Clicks, hits in a row, kills and time played pop up and are saved; Shift+R resets them
     public void Achievements()
     {
         string[] keys = { "ACH_CLICKS", "ACH_HITS_IN_ROW", "ACH_MONSTERS_KILLED", "ACH_TIME_PLAYED" };
@@ -447,7 +447,7 @@ public class GameTests : GameTest
         Assert.Equal(new[] { 0, 0, 0, 0 }, keys.Select(k => PlayerPrefs.GetInt(k)));
     }
 
-    [Fact] // Job 23: each finished level is counted
+    [Fact] // Each finished level is counted
     public void FinishedLevelsCounted()
     {
         StartWave(1);

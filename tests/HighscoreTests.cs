@@ -6,7 +6,7 @@ using Xunit;
 
 public class HighscoreTests : GameTest
 {
-    // Job 24: a new score asks for a name (pre-filled next time), is saved locally, sent, and the lists reload.
+    // A new score asks for a name (pre-filled next time), is saved locally, sent, and the lists reload.
     [Fact]
     public void NewScoreAsksNameSavesAndSends()
     {
@@ -34,7 +34,7 @@ public class HighscoreTests : GameTest
         Assert.Equal("Zed24", EtceteraAndroid.PromptText);
     }
 
-    // Job 25: loading sign, Match/Best toggle, own entry highlighted, daily/weekly/all-time tabs.
+    // Loading sign, Match/Best toggle, own entry highlighted, daily/weekly/all-time tabs.
     [Fact]
     public void TabsToggleHighlightAndLoadingSign()
     {
@@ -65,7 +65,7 @@ public class HighscoreTests : GameTest
         Assert.Equal(new[] { "Day25", "Week25", "Old25" }, Rows("Name").Take(3));
     }
 
-    // Job 25 rule: without a new score no toggle is offered, the empty local list says "no entries", daily shows the best list;
+    // Without a new score no toggle is offered, the empty local list says "no entries", daily shows the best list;
     // with the server out of reach the lists end loading with "no entries".
     [Fact]
     public void WithoutNewScoreBestListsOnly()
@@ -87,7 +87,7 @@ public class HighscoreTests : GameTest
         Assert.NotNull(Find("NoEntries"));
     }
 
-    // Job 24 rule: the local list is saved and shown best first with places, the new score highlighted among older ones.
+    // The local list is saved and shown best first with places, the new score highlighted among older ones.
     [Fact]
     public void LocalListKeepsBestFirst()
     {
@@ -107,7 +107,7 @@ public class HighscoreTests : GameTest
         Assert.False(Highlighted(0));
     }
 
-    // Job 24 rule: a cancelled prompt still saves and sends the score, without a name, and keeps the remembered name.
+    // A cancelled prompt still saves and sends the score, without a name, and keeps the remembered name.
     [Fact]
     public void CancelledPromptAddsScoreWithoutName()
     {

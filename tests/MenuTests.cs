@@ -17,7 +17,7 @@ public class MenuTests : GameTest
         Host.Load("menu");
     }
 
-    // Job 1: Start with no saved level loads wave 1; its start button begins play.
+    // Start with no saved level loads wave 1; its start button begins play.
     [Fact]
     public void StartLoadsWaveOneAndStartButtonBeginsPlay()
     {
@@ -33,7 +33,7 @@ public class MenuTests : GameTest
         Assert.Contains("wave_start", Engine.Sounds);
     }
 
-    // Job 2: Start toggles the choice showing the saved level; Resume loads level, score and lives.
+    // Start toggles the choice showing the saved level; Resume loads level, score and lives.
     [Fact]
     public void ResumeLoadsSavedLevelScoreAndLives()
     {
@@ -54,7 +54,7 @@ public class MenuTests : GameTest
         Assert.False(On("Life5"));
     }
 
-    // Job 3: from 5 finished levels Start gives way to its pair, its own Start (Resume stays) and the
+    // From 5 finished levels Start gives way to its pair, its own Start (Resume stays) and the
     // checkpoint button; twelve give two checkpoints; checkpoint 2 (level 10) clamps to the last wave.
     [Fact]
     public void CheckpointsFollowFinishedLevels()
@@ -79,7 +79,7 @@ public class MenuTests : GameTest
         Assert.Equal("5", Text("StartLevelText"));
     }
 
-    // Job 4: screens move the camera, Back returns, More opens the Android store link.
+    // Screens move the camera, Back returns, More opens the Android store link.
     [Fact]
     public void MenuScreensAndMoreLink()
     {
@@ -94,7 +94,7 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { "https://play.example/store/apps/developer?id=maker" }, Engine.OpenedUrls);
     }
 
-    // Job 5: the best local score shows on the menu.
+    // The best local score shows on the menu.
     [Fact]
     public void BestLocalScoreShows()
     {
@@ -106,7 +106,7 @@ public class MenuTests : GameTest
         Assert.Equal("1500", Text("BestScore"));
     }
 
-    // Job 6: sound and music buttons step the level, icons and playing music and sounds follow, it is saved and loaded.
+    // Sound and music buttons step the level, icons and playing music and sounds follow, it is saved and loaded.
     [Fact]
     public void VolumeStepsIsShownSavedAndApplied()
     {
@@ -141,7 +141,7 @@ public class MenuTests : GameTest
         Assert.True(played == null);
     }
 
-    // Job 7: icon markers, equipping swaps the worn item, turn buttons and drag rotate the character.
+    // Icon markers, equipping swaps the worn item, turn buttons and drag rotate the character.
     [Fact]
     public void DresserEquipsAndRotates()
     {
@@ -162,7 +162,7 @@ public class MenuTests : GameTest
         Assert.True(Quaternion.Angle(rotation, Quaternion.AngleAxis(-45, Vector3.up)) < 0.1f);
     }
 
-    // Job 8: achievement bars by pages of two columns, fulfilled or not, with next, previous and page numbers.
+    // Achievement bars by pages of two columns, fulfilled or not, with next, previous and page numbers.
     [Fact]
     public void AchievementPages()
     {
@@ -187,7 +187,7 @@ public class MenuTests : GameTest
         Assert.Equal(2, Object.FindObjectsOfType<AchievementBar>().Length);
     }
 
-    // Job 9: hover, down and idle colours, release calls the handler; an inactive button stays put.
+    // Hover, down and idle colours, release calls the handler; an inactive button stays put.
     [Fact]
     public void ButtonColoursAndHandler()
     {
@@ -213,7 +213,7 @@ public class MenuTests : GameTest
         Assert.Equal(0, Camera.main.transform.position.x);
     }
 
-    // Job 10: the banner is drawn and a click logs and opens it; the 3D ad shows its texture and opens.
+    // The banner is drawn and a click logs and opens it; the 3D ad shows its texture and opens.
     [Fact]
     public void BannerAnd3dAd()
     {
@@ -230,7 +230,7 @@ public class MenuTests : GameTest
         Assert.StartsWith("https://store.example/app", Engine.OpenedUrls[1]);
     }
 
-    // Job 10: game starts are counted once per launch.
+    // Game starts are counted once per launch.
     [Fact]
     public void GameStartsCountedOncePerLaunch()
     {
@@ -241,7 +241,7 @@ public class MenuTests : GameTest
         Assert.Equal(1, CollectLevelEventsManager.GetGameStarts());
     }
 
-    // Job 11: clicks play the hurt animation (a second one restarts it), the eleventh the die animation.
+    // Clicks play the hurt animation (a second one restarts it), the eleventh the die animation.
     [Fact]
     public void AnimationTestModelHurtThenDie()
     {
@@ -316,7 +316,7 @@ public class MenuTestsInterstitial : GameTest
     {
     }
 
-    // Job 10: the interstitial comes on menu load by chance; cancel hides it; a click logs and opens.
+    // The interstitial comes on menu load by chance; cancel hides it; a click logs and opens.
     [Fact]
     public void InterstitialCancelAndClick()
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 public class ServiceTests : GameTest
 {
-    // Job 26: a logged event reaches the event log encrypted (Base64, no plain text).
+    // A logged event reaches the event log encrypted (Base64, no plain text).
     [Fact]
     public void LoggedEventIsSentEncrypted()
     {
@@ -21,7 +21,7 @@ public class ServiceTests : GameTest
         Assert.Contains("\"LogEvent\":\"OpenedShop\"", Decrypt(msg));
     }
 
-    // Job 26 rule: two events logged in one frame are queued and both arrive, in order.
+    // Two events logged in one frame are queued and both arrive, in order.
     [Fact]
     public void EventsInOneFrameArriveInOrder()
     {
@@ -35,7 +35,7 @@ public class ServiceTests : GameTest
         Assert.Contains("\"Second\"", sent[1]);
     }
 
-    // Job 27: Conditional.Behave gives Success for true, Failure for false, a throwing or missing delegate.
+    // Conditional.Behave gives Success for true, Failure for false, a throwing or missing delegate.
     [Fact]
     public void ConditionalFollowsItsDelegate()
     {
@@ -45,7 +45,7 @@ public class ServiceTests : GameTest
         Assert.Equal(BehaviorReturnCode.Failure, new Conditional(null).Behave());
     }
 
-    // Job 23: the interstitial shows after every 5th finished level, not before, again after it was closed.
+    // The interstitial shows after every 5th finished level, not before, again after it was closed.
     [Fact]
     public void InterstitialAfterEveryFifthFinishedLevel()
     {
