@@ -7,11 +7,11 @@ public class SpecialAddLife : Special
 
     public override bool CanBuy()
     {
-        var m = FindObjectOfType(typeof(GameManager)) as GameManager;
+        var manager = FindObjectOfType(typeof(GameManager)) as GameManager;
         // Buying needs both enough score and a free life slot below _maxLifes.
-        if (m.GetScore() < _cost)
+        if (manager.GetScore() < _cost)
             return false;
-        if (m._liveCount >= m._maxLifes)
+        if (manager._liveCount >= manager._maxLifes)
             return false;
         return true;
     }
@@ -37,11 +37,11 @@ public class SpecialAddLife : Special
     {
         if (result)
         {
-            var m = FindObjectOfType(typeof(GameManager)) as GameManager;
-            m._liveCount++;
-            var h = FindObjectOfType(typeof(HudManager)) as HudManager;
-            h.SetLifes(m._liveCount);
-            m.AddScore(-_cost, Vector3.zero, false);
+            var manager = FindObjectOfType(typeof(GameManager)) as GameManager;
+            manager._liveCount++;
+            var hud = FindObjectOfType(typeof(HudManager)) as HudManager;
+            hud.SetLifes(manager._liveCount);
+            manager.AddScore(-_cost, Vector3.zero, false);
             // Refreshes the button right away, because score and life count changed; the level
             // argument is ignored by the base.
             OnNewLevelStarting(0);

@@ -14,8 +14,8 @@ public class SpecialLightning : Special
 
     public override bool CanBuy()
     {
-        var m = FindObjectOfType(typeof(GameManager)) as GameManager;
-        if (m.GetScore() < _cost)
+        var manager = FindObjectOfType(typeof(GameManager)) as GameManager;
+        if (manager.GetScore() < _cost)
             return false;
         if (_bought)
             return false;
@@ -38,8 +38,8 @@ public class SpecialLightning : Special
         if (result)
         {
             _useLightningButton.SetActive(true);
-            var m = FindObjectOfType(typeof(GameManager)) as GameManager;
-            m.AddScore(-_cost, Vector3.zero, false);
+            var manager = FindObjectOfType(typeof(GameManager)) as GameManager;
+            manager.AddScore(-_cost, Vector3.zero, false);
             _bought = true;
             OnNewLevelStarting(0);
         }
@@ -64,16 +64,16 @@ public class SpecialLightning : Special
         _useLightningButton.SetActive(false);
 
         // Only minions whose behaviour does not hurt the player on hit are struck.
-        var mm = FindObjectsOfType<MinionController>();
-        foreach (var m in mm)
+        var minions = FindObjectsOfType<MinionController>();
+        foreach (var minion in minions)
         {
-            var c = m.GetComponent<BaseTopToBottomBehaviour>();
-            if (c._hurtPlayerOnHit)
+            var behaviour = minion.GetComponent<BaseTopToBottomBehaviour>();
+            if (behaviour._hurtPlayerOnHit)
                 continue;
-            Instantiate(_effect, c.transform.position, Quaternion.identity);
+            Instantiate(_effect, behaviour.transform.position, Quaternion.identity);
             //How much hits does it need to die, e.g. never more than 2
-            for (int i = 0; i < Math.Min(2, c._lifePoints); i++)
-                m.OnHit(m.transform.position);
+            for (int i = 0; i < Math.Min(2, behaviour._lifePoints); i++)
+                minion.OnHit(minion.transform.position);
         }
         // After use the lightning can be bought again.
         _bought = false;

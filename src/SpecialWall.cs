@@ -17,8 +17,8 @@ public class SpecialWall : Special
 
     public override bool CanBuy()
     {
-        var m = FindObjectOfType(typeof(GameManager)) as GameManager;
-        if (m.GetScore() < _cost)
+        var manager = FindObjectOfType(typeof(GameManager)) as GameManager;
+        if (manager.GetScore() < _cost)
             return false;
         if (_bought)
             return false;
@@ -34,8 +34,8 @@ public class SpecialWall : Special
     {
         if (!result)
             return;
-        var m = FindObjectOfType(typeof(GameManager)) as GameManager;
-        m.AddScore(-_cost, Vector3.zero, false);
+        var manager = FindObjectOfType(typeof(GameManager)) as GameManager;
+        manager.AddScore(-_cost, Vector3.zero, false);
         // The wall absorbs three minions before it disappears.
         _hits = 3;
         _bought = true;
@@ -70,19 +70,19 @@ public class SpecialWall : Special
         if (!_bought)
             return;
         //We close when a no-damage minion cross the line
-        var mm = FindObjectsOfType<MinionController>();
-        foreach (var m in mm)
+        var minions = FindObjectsOfType<MinionController>();
+        foreach (var minion in minions)
         {
-            if (IsOutside(m.GetComponent<Collider>().bounds, m.transform.position))
+            if (IsOutside(minion.GetComponent<Collider>().bounds, minion.transform.position))
                 continue;
-            var c = m.GetComponent<BaseTopToBottomBehaviour>();
-            if (c._hurtPlayerOnHit || c.IsDead())
+            var behaviour = minion.GetComponent<BaseTopToBottomBehaviour>();
+            if (behaviour._hurtPlayerOnHit || behaviour.IsDead())
                 continue;
             //How much hits does it need to die, e.g. never more than 2
-            for (int i = 0; i < Math.Min(2, c._lifePoints); i++)
-                m.OnHit(m.transform.position);
+            for (int i = 0; i < Math.Min(2, behaviour._lifePoints); i++)
+                minion.OnHit(minion.transform.position);
 
-            Instantiate(_deathEffect, m.transform.position, Quaternion.identity);
+            Instantiate(_deathEffect, minion.transform.position, Quaternion.identity);
             MiniSoundManager.PlayClip(_sfx, VolumeController.ControllerType.SOUND, false, false);
 
             // _hits may drop below zero within one frame when several minions overlap at once; the
