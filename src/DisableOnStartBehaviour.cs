@@ -5,6 +5,6 @@ public class DisableOnStartBehaviour : MonoBehaviour
 	public void Awake()
 	{
 		// Awake runs only once, so a later SetActive(true) keeps it shown.
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }
