@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
 
 
   public static int _testStartLevel = -1;
-  public static int _isRespawn = -1;
+  public static int _respawnScore = -1;
 
   private State _state;
   public float _timeStart;
@@ -118,11 +118,11 @@ public class GameManager : MonoBehaviour
       _resumeGame = false;
     }
 
-    if (_isRespawn > 0)
+    if (_respawnScore > 0)
     {
       // A positive respawn value replaces any resumed or default score.
-      _score = _isRespawn;
-      _isRespawn = -1;
+      _score = _respawnScore;
+      _respawnScore = -1;
     }
 
     // Lives for the thresholds a resumed or respawned score has already passed were given before.
@@ -549,7 +549,7 @@ public class GameManager : MonoBehaviour
   {
     _testStartLevel = _wave;
     // Respawn costs the respawn points; the remainder becomes the next scene's starting score.
-    _isRespawn = _score - _pointsToRespawn;
+    _respawnScore = _score - _pointsToRespawn;
     Application.LoadLevel(1);
   }
 

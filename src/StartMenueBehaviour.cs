@@ -93,7 +93,7 @@ public class StartMenueBehaviour : MonoBehaviour
 		if (currentLevel <= 1)
 		{
 			GameManager._testStartLevel = 1;
-			GameManager._isRespawn = -1;
+			GameManager._respawnScore = -1;
 			GameManager._resumeGame = false;
 
 			EtceteraAndroid.showProgressDialog("Loading Game", "Please wait....");
@@ -110,7 +110,7 @@ public class StartMenueBehaviour : MonoBehaviour
 	{
         HighscoreManagerBehaviour._newScore = null;
 		GameManager._testStartLevel = 1;
-		GameManager._isRespawn = -1;
+		GameManager._respawnScore = -1;
 		GameManager._resumeGame = false;
 		EtceteraAndroid.showProgressDialog("Loading Game", "Please wait....");
         HighscoreManagerBehaviour._newScore = null;
@@ -121,7 +121,7 @@ public class StartMenueBehaviour : MonoBehaviour
 	{
         HighscoreManagerBehaviour._newScore = null;
 		GameManager._resumeGame = true;
-		GameManager._isRespawn = -1;
+		GameManager._respawnScore = -1;
 
 		int currentLevel = PlayerPrefs.GetInt(CURRENT_LEVEL);
 		GameManager._testStartLevel = currentLevel;

@@ -14,7 +14,7 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
         GameManager._testStartLevel = -1;
-        GameManager._isRespawn = -1;
+        GameManager._respawnScore = -1;
         GameManager._resumeGame = false;
         GameManager.Paused = false;
         HighscoreManagerBehaviour._newScore = null;

@@ -11,7 +11,7 @@ public class GameTests : GameTest
     internal static void StartWave(int wave, int score = -1)
     {
         GameManager._testStartLevel = wave;
-        GameManager._isRespawn = score;
+        GameManager._respawnScore = score;
         Host.Load("game");
         Host.Wait(2);
         Host.Tap("OnStartLevel");
