@@ -469,7 +469,7 @@ public class GameManager : MonoBehaviour
     }
 
 
-    FinishImmediateState();
+    FinishIntermediateState();
 
     if (_debugLevelTimer != null)
     {
@@ -561,7 +561,7 @@ public class GameManager : MonoBehaviour
   /// <summary>
   /// Clears pooled objects and swaps the backdrop for the current wave before play starts.
   /// </summary>
-  public void FinishImmediateState()
+  public void FinishIntermediateState()
   {
     _objectCache.Clear();
 
