@@ -49,7 +49,6 @@ public class AchievementList : MonoBehaviour
 
         System.Collections.Generic.List<Achievement> achievements = _manager.GetAchievements();
 
-        this._currentAchievementIndex = startIndex;
         int lastIndex = 0;
         for (int i = 0; i < _achievements.Length; i++)
         {

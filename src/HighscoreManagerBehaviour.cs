@@ -141,11 +141,6 @@ public class HighscoreManagerBehaviour : MonoBehaviour {
 	
 	public void AddScore(int score) {
 		_score = score;
-		List<HighscoreEntry> localEntry = _settings[(int)HighscoreType.LOCAL].Entries;
-		bool prompt = false;
-		if(!localEntry.Any() || localEntry.Max(x => x.Score) < score) 
-			prompt = true;
-
 		string promptText = PlayerPrefs.GetString("HIGHSCORE_PROMPT", string.Empty);
 		EtceteraAndroidManager.alertButtonClickedEvent += OnPromptFinishedWithText;
 		EtceteraAndroidManager.alertCancelledEvent += OnPromptCancelled;

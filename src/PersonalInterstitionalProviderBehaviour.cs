@@ -176,8 +176,6 @@ public class PersonalInterstitionalProviderBehaviour : MonoBehaviour
         _adRectangle.x = width / 2 - _adRectangle.width / 2;
         _adRectangle.y = height / 2 - _adRectangle.height / 2;
 
-        _adRectangle = new Rect(_adRectangle.x, _adRectangle.y, _adRectangle.width, _adRectangle.height);
-        
         const float cancelSize = 20;
         _adCancelRectangle = new Rect(_adRectangle.x + _adRectangle.width - cancelSize, _adRectangle.y, cancelSize, cancelSize);
     }

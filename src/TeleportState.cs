@@ -109,10 +109,8 @@ public class TeleportState : State {
 				Vector3 posOnLine = Closest(_minionStartPosition, _exitPosition, _minion.transform.position);
 
 
-				Vector3 newPos = posOnLine;
-
 				// The sideways offset is taken between -_teleportLeftMax and _teleportRightMax.
-				newPos = posOnLine + right * Random.Range (-_teleportLeftMax, _teleportRightMax); 
+				Vector3 newPos = posOnLine + right * Random.Range (-_teleportLeftMax, _teleportRightMax); 
 
 
 				// Forward offset ranges from -_teleportForwardMin to _teleportForwardMax, so the
